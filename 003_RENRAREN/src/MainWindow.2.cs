@@ -13,15 +13,7 @@ using System.Windows.Media;
 using System.Windows.Threading;
 using RENRAREN.Base;
 using RENRAREN.Modules.BusinessManage.AddressBook;
-using RENRAREN.Modules.BusinessManage.AddressGroup;
-using RENRAREN.Modules.BusinessManage.ExtenAlarmClock;
-using RENRAREN.Modules.BusinessManage.NightService;
-using RENRAREN.Modules.BusinessManage.NotDisturb;
-using RENRAREN.Modules.BusinessManage.Phonelock;
-using RENRAREN.Modules.BusinessManage.RingRules;
 using RENRAREN.Modules.Main;
-using RENRAREN.Modules.System;
-using RENRAREN.ToneSetting;
 using RENRAREN.UserControls;
 using RENRAREN.Utilities;
 

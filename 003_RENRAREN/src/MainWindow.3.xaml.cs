@@ -11,7 +11,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Threading;
 using RENRAREN.Base;
-using RENRAREN.Modules.Admin;
 using RENRAREN.Modules.BusinessManage;
 using RENRAREN.Modules.Common;
 using RENRAREN.UserControls;

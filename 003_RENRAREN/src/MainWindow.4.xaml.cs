@@ -7,12 +7,7 @@ using System.Windows.Threading;
 using System.Windows.Forms;
 using log4net.Config;
 using RENRAREN.Modules.BusinessManage.AddressBook;
-using RENRAREN.Modules.BusinessManage.Adjust;
-using RENRAREN.Modules.BusinessManage.Extens;
-using RENRAREN.Modules.BusinessManage.Group;
 using RENRAREN.Modules.Common;
-using RENRAREN.Modules.Menu.File;
-using RENRAREN.Modules.OptionalManage;
 using RENRAREN.Utilities;
 using TextBox=System.Windows.Controls.TextBox;
 

@@ -1,7 +1,5 @@
 namespace RENRAREN
 {
-    using RENRAREN.Modules.Contact_Management;
-    using RENRAREN.Modules.ExtenStatus;
     using System;
     using System.Collections.Generic;
     using System.Diagnostics;
@@ -145,7 +143,7 @@ namespace RENRAREN
         private void CallIn(string nouse, string strCaller, string strCallee)
         {
             // 如果当前话机正在工作或回呼的话机是自己 则忽略
-            if (strCaller == this._bindPhone || RENRAREN.Utilities.ExpandInfo.GetInstance().GetStrTalkType().Length > 0)
+            if (strCaller == _bindPhone || RENRAREN.Utilities.ExpandInfo.GetInstance().GetStrTalkType().Length > 0)
             {
                 return;
             }
@@ -199,7 +197,7 @@ namespace RENRAREN
         /// </summary>
         private void CanceCallIn(string nouse, string strCaller, string strCallee)
         {
-            if (strCallee == this._bindPhone)
+            if (strCallee == _bindPhone)
             {
                 try
                 {
@@ -696,7 +694,7 @@ namespace RENRAREN
 
             try
             {
-                if (strCaller == this._bindPhone)
+                if (strCaller == _bindPhone)
                 {
                     RENRAREN.Utilities.ExpandInfo.GetInstance().SetId(strCallerId);
                     RENRAREN.Utilities.ExpandInfo.GetInstance().SetOutsideId(strCalleeId);
@@ -710,7 +708,7 @@ namespace RENRAREN
                 bool bIn = _mHoldList.Contains(strCallee);
                 if (!bIn)
                 {
-                    if (this._bindPhone == strCaller)
+                    if (_bindPhone == strCaller)
                     {
                         _mQueueSource.AddToQueue(strCallee, value + StrHoldByLocal, "取回", "Resume", strCallerId, strCalleeId);
                     }
@@ -722,7 +720,7 @@ namespace RENRAREN
                 }
                 // When the operator is a party, the current-call display is cleared because its
                 // call is now held.
-                if (strCallee == this._bindPhone || strCaller == this._bindPhone)
+                if (strCallee == _bindPhone || strCaller == _bindPhone)
                 {
                     RENRAREN.Utilities.ExpandInfo.GetInstance().ClearStrTalkInfo();
                     LblCurrentCallInfo.Content = "无";
@@ -767,7 +765,7 @@ namespace RENRAREN
         private void TransSwitch(string nouse, string strCaller, string strCallerId, string strSwitchTo, string strSwitchId, string strHold, string strHoldId, string strErrMsg, bool bSuccess)
         {
             // Switch results for other operators are ignored.
-            if (strCaller != this._bindPhone)
+            if (strCaller != _bindPhone)
             {
                 return;
             }
@@ -871,7 +869,7 @@ namespace RENRAREN
 
                 _mExtMgr.RefreshExtIndex(sortList);
                 WPanelPanelDisplay.Children.Clear();
-                this._extenTotalCount = _mExtMgr.GetPhoneCount(strExts);
+                _extenTotalCount = _mExtMgr.GetPhoneCount(strExts);
 
                 // Every icon gets the list-view handler, including locked ones. Only icons whose
                 // index is not in the locked set are put on the panel, so locked extensions stay
@@ -921,7 +919,7 @@ namespace RENRAREN
                 _mExtMgr.SetExtInfo(strExt, strName, strGroup, iLeaveNewMessage, iLeaveOldMessage, eLimit, eDnd, strAlarm, strDndStart, strDndEnd);
 
                 _mQueryExtCount++;
-                if (_mQueryExtCount == this._extenTotalCount)
+                if (_mQueryExtCount == _extenTotalCount)
                 {
                     RENRAREN.Modules.Common.InitWinMgr.GetInstance().CloseInitWin();
                     UpdateLog(string.Empty, RENRAREN.Utilities.CsActionType.LoadComplete);

@@ -10,7 +10,6 @@ using System.Windows.Threading;
 using DockingLibrary;
 using RENRAREN.Base;
 using RENRAREN.Modules.Common;
-using RENRAREN.Pages;
 using RENRAREN.Utilities;
 
 

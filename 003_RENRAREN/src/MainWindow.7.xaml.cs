@@ -10,7 +10,6 @@ using RENRAREN.Utilities;
 using System.Windows.Media.Animation;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media.Effects;
-using RENRAREN_ACDQuery;
 #endregion
 
 namespace RENRAREN

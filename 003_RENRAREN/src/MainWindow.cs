@@ -5,9 +5,6 @@ using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Threading;
 using System.Windows.Forms;
-using RENRAREN.Class;
-using RENRAREN.Panels;
-using RENRAREN.Reports;
 using RENRAREN.Properties;
 using RENRAREN.Utilities;
 

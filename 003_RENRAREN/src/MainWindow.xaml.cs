@@ -28,7 +28,6 @@ using Window = System.Windows.Window;
 namespace RENRAREN
 {
     using DockingLibrary;
-    using ThemedControlsLibrary.Resources;
 
     /// <summary>
     /// Interaction logic for MainWindow.xaml

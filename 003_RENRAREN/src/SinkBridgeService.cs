@@ -1,5 +1,4 @@
 using System;
-using RENRAREN.Commands;
 using RENRAREN.Utilities;
 using System.Windows.Controls;
 

@@ -1,6 +1,5 @@
 using System;
 
-using RENRAREN.Modules.Options;
 
 namespace RENRAREN.Utilities
 {

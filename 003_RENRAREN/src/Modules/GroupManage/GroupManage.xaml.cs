@@ -1,5 +1,4 @@
 using System.Windows.Controls;
-using RENRAREN.Modules.CallCenter;
 using RENRAREN.Utilities;
 using RENRAREN.UserControls;
 using System.Windows;

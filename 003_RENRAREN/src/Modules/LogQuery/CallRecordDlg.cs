@@ -12,7 +12,7 @@ using System.Data.OleDb;
 using RENRAREN.UserControls;
 using RENRAREN.Utilities;
 using RENRAREN.Modules.Common;
-using SinkBridgeService = RENRAREN.Utilities.SinkBridgeService;
+using SinkBridgeService = RENRAREN.SinkBridgeService;
 
 namespace RENRAREN.Modules.LogQuery
 {

@@ -773,7 +773,7 @@ namespace RENRAREN.Modules.LogQuery
                     FileName = fileName,
                 };
 
-                if (sfd.ShowDialog() != DialogResult.OK)
+                if (sfd.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 {
                     BtnExport.IsEnabled = true;
                     return;

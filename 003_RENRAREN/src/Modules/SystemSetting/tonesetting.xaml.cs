@@ -13,7 +13,7 @@ namespace RENRAREN.Modules.SystemSetting
 
     using RENRAREN.Utilities;
 
-    using SinkBridgeService;
+    using static RENRAREN.SinkBridgeService;
 
     /// <summary>
     ///     ToneSetting.xaml 的交互逻辑
