@@ -13,6 +13,7 @@ namespace RENRAREN.Utilities
         AlarmClock,           //闹钟
         Normal,               //UI显示控制
         LoadComplete,         //系统初始化
+        CallLog,              //通话记录
     }
 
     /// <summary>
@@ -35,6 +36,13 @@ namespace RENRAREN.Utilities
         ExtInuseDial=8,          //听摘机拨号音
         ExtCallin=9,             //分机有来电（发送消息，显示来电号码）
         ExtAlarmClock=10,        //响闹钟
+        ExtOffline=0,            //分机离线（同ExtOutLine，未知分机也按离线显示）
+        ExtDnd=11,               //免打扰
+        ExtIdle=12,              //空闲
+        ExtNotExisted=13,        //分机不存在
+        ExtTransfer=14,          //转接中
+        ExtUnavailable=15,       //不可用
+        ExtUnknown=16,           //未知
         /// <summary>
         /// 65536 is a single high bit set apart from the small status codes, so it can be tested on
         /// its own.
@@ -68,7 +76,8 @@ namespace RENRAREN.Utilities
         ExtLimitInteral = 2,         //只能拨打内线、1200、1210、112、1100、总机等特殊号码
         ExtLimitCity = 3,            //只能打本地，可以使用本地长途、本地移动、本地小灵通
         ExtLimitNational = 4,        //可以打本省国内长途和本地
-        ExtLimitInterNational = 5    //可以打国际长途和国内长途和本地
+        ExtLimitInterNational = 5,   //可以打国际长途和国内长途和本地
+        ExtLimitNone = 6             //未带权限（入住时按ExtLimitPbx保存）
     };
 
     /// <summary>
@@ -81,7 +90,8 @@ namespace RENRAREN.Utilities
         /// </summary>
         ExtDndUnknown = -1,     //未知
         ExtDndCancel = 0,       //取消
-        ExtDndSet = 1           //允许免打扰
+        ExtDndSet = 1,          //允许免打扰
+        ExtDndNone = 0          //无免打扰，即取消（同ExtDndCancel）
     }
 
     /// <summary>
