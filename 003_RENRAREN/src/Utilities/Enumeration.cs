@@ -168,4 +168,49 @@ namespace RENRAREN.Utilities
         Edit,
         All,
     }
+
+    /// <summary>
+    /// 队列中呼叫的操作（按名称与CallInfo.CallOperation比较）
+    /// </summary>
+    public enum CsCallOpertion
+    {
+        Switch,     //转接
+        Resume,     //恢复保持
+        Answer,     //应答
+    }
+
+    /// <summary>
+    /// 同步消息的操作类型
+    /// </summary>
+    public enum CsMessageListType
+    {
+        /// <summary>
+        /// 1 is the operate type InstantMsg sends with every instant message.
+        /// </summary>
+        Normal = 1,     //普通即时消息
+    }
+
+    /// <summary>
+    /// 日志查询类别
+    /// </summary>
+    public enum QueryCategory
+    {
+        /// <summary>
+        /// The operation log is category 5; the alarm result query starts at 6, the value
+        /// AlarmClockDlg holds before its first search, with "全部" selected.
+        /// </summary>
+        NormalAlarm = 6,    //全部叫醒记录
+        SuccessAlarm = 7,   //叫醒成功
+        FailedAlarm = 8,    //叫醒失败
+    }
+
+    /// <summary>
+    /// 软件版本（LoginWindow.GetVersion按授权设置，0为标准版）
+    /// </summary>
+    public enum VersionFunction
+    {
+        Mini = -1,          //简约版
+        Enhancement = 1,    //加强版
+        HotelSpecial = 2,   //酒店专用版（叫醒、留言）
+    }
 }
