@@ -282,10 +282,14 @@ namespace RENRAREN.Modules.BusinessManage
             if (RbtnQuerySingle.IsChecked == true && RbtnQuerySingle.IsChecked == true)
             {
                 _extenDndQueryObject = 1;
+                _extenDndQueryInquiry = CmbQuerySingle.SelectedValue.ToString();
             }
             else if (RbtnQueryBat.IsChecked == true && RbtnQueryBat.IsChecked == true)
             {
                 _extenDndQueryObject = 2;
+                _extenDndQueryInquiry = string.Format("{0},{1}",
+                                                      CmbQueryBatBegin.SelectedValue.ToString(),
+                                                      CmbQueryBatEnd.SelectedValue.ToString());
             }
             else if (RbtnQueryGroup.IsChecked == true && RbtnQueryGroup.IsChecked == true)
             {
