@@ -9,7 +9,15 @@ namespace Microsoft.Office.Interop.Excel
 {
     public class Workbook
     {
-        public Sheets Worksheets { get; } = new Sheets();
+        public Workbook()
+        {
+            Worksheets = new Sheets(this);
+        }
+
+        public Sheets Worksheets { get; }
+
+        // The file a binary workbook was opened from.
+        internal byte[] Binary;
 
         public bool Saved { get; set; }
 
@@ -26,7 +34,13 @@ namespace Microsoft.Office.Interop.Excel
 
     public class Sheets
     {
+        private readonly Workbook _book;
         private readonly List<Worksheet> _sheets = new List<Worksheet>();
+
+        internal Sheets(Workbook book)
+        {
+            _book = book;
+        }
 
         public int Count => _sheets.Count;
 
@@ -35,7 +49,7 @@ namespace Microsoft.Office.Interop.Excel
 
         internal Worksheet Add(string name)
         {
-            var sheet = new Worksheet { Name = name };
+            var sheet = new Worksheet { Name = name, Book = _book };
             _sheets.Add(sheet);
             return sheet;
         }
@@ -56,6 +70,8 @@ namespace Microsoft.Office.Interop.Excel
             Cells = new Range(this, 1, 1, Range.MaxRow, Range.MaxCol);
             Columns = Cells;
         }
+
+        internal Workbook Book;
 
         public string Name { get; set; }
 
@@ -80,6 +96,11 @@ namespace Microsoft.Office.Interop.Excel
 
         internal void Write(string fileName)
         {
+            if (Book.Binary != null)
+            {
+                File.WriteAllBytes(fileName, Book.Binary);
+                return;
+            }
             var text = new StringBuilder();
             int rows = CellMap.Count == 0 ? 0 : CellMap.Keys.Max(k => k.Row);
             for (int row = 1; row <= rows; row++)

@@ -22,9 +22,20 @@ namespace Microsoft.Office.Interop.Excel
             object Editable, object Notify, object Converter, object AddToMru, object Local, object CorruptLoad)
         {
             // Like Excel with a text file: one sheet named after the file, one row per line.
+            // A binary file (a real Excel file) is not read: it is kept and saved as it is.
             var book = new Workbook();
             Worksheet sheet = book.Worksheets.Add(Path.GetFileNameWithoutExtension(Filename));
-            string[] lines = File.ReadAllLines(Filename, System.Text.Encoding.Default);
+            byte[] bytes = File.ReadAllBytes(Filename);
+            if (System.Array.IndexOf(bytes, (byte)0) >= 0)
+            {
+                book.Binary = bytes;
+                bytes = new byte[0];
+            }
+            string[] lines = System.Text.Encoding.Default.GetString(bytes).Split(new[] { "\r\n", "\n" }, System.StringSplitOptions.None);
+            if (lines.Length > 0 && lines[lines.Length - 1].Length == 0)
+            {
+                System.Array.Resize(ref lines, lines.Length - 1);
+            }
             for (int row = 0; row < lines.Length; row++)
             {
                 string[] values = lines[row].Split('\t');
