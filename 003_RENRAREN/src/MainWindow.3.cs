@@ -42,15 +42,15 @@ namespace RENRAREN
             BitmapImage mAlarmClockImage1 = new BitmapImage(new Uri(@"Resource\alarm_clock_w1.png", UriKind.Relative));
             BitmapImage mAlarmClockImage2 = new BitmapImage(new Uri(@"Resource\alarm_clock_w2.png", UriKind.Relative));
             BitmapImage mDndImage = new BitmapImage(new Uri(@"Resource\dnd.png", UriKind.Relative));
-            BitmapImage mExtenBkOnlineD = new BitmapImage(new Uri(_baseDirectory + @"Resource\ext_bk_d.png", UriKind.Relative));
-            BitmapImage mExtenBkOnlineC = new BitmapImage(new Uri(_baseDirectory + @"Resource\ext_bk_c.png", UriKind.Relative));
-            BitmapImage mExtenBkOnlineE = new BitmapImage(new Uri(_baseDirectory + @"Resource\ext_bk_e.png", UriKind.Relative));
-            BitmapImage mExtenBkOnlineA = new BitmapImage(new Uri(_baseDirectory + @"Resource\ext_bk_a.png", UriKind.Relative));
+            BitmapImage mExtenBkOnlineD = new BitmapImage(new Uri(_baseDirectory + @"Resource\ext_bk_d.png", UriKind.Absolute));
+            BitmapImage mExtenBkOnlineC = new BitmapImage(new Uri(_baseDirectory + @"Resource\ext_bk_c.png", UriKind.Absolute));
+            BitmapImage mExtenBkOnlineE = new BitmapImage(new Uri(_baseDirectory + @"Resource\ext_bk_e.png", UriKind.Absolute));
+            BitmapImage mExtenBkOnlineA = new BitmapImage(new Uri(_baseDirectory + @"Resource\ext_bk_a.png", UriKind.Absolute));
             BitmapImage mQueueImage3 = new BitmapImage(new Uri(@"Resource\voice_msg_q3.png", UriKind.Relative));
             BitmapImage mAlarmClockRing1 = new BitmapImage(new Uri(@"Resource\alarm_clock_ring1.png", UriKind.Relative));
             BitmapImage mAlarmClockRing2 = new BitmapImage(new Uri(@"Resource\alarm_clock_ring2.png", UriKind.Relative));
             BitmapImage mAlarmClockRing3 = new BitmapImage(new Uri(@"Resource\alarm_clock_ring3.png", UriKind.Relative));
-            BitmapImage mExtenBkOnlineB = new BitmapImage(new Uri(_baseDirectory + @"Resource\ext_bk_b.png", UriKind.Relative));
+            BitmapImage mExtenBkOnlineB = new BitmapImage(new Uri(_baseDirectory + @"Resource\ext_bk_b.png", UriKind.Absolute));
             BitmapImage mDndOverdueImage = new BitmapImage(new Uri(@"Resource\overdue_dnd.png", UriKind.Relative));
 
             // Other code reads these images by index, so the slot order must stay fixed.

@@ -238,8 +238,8 @@ namespace RENRAREN.Modules.BusinessManage.AddressBook
         private void InitBitmapImages()
         {
             string sPath = AppDomain.CurrentDomain.BaseDirectory;
-            _hoverImage = new BitmapImage(new Uri(sPath + "Resource\\C1_E.png", UriKind.Relative));
-            _searchImage = new BitmapImage(new Uri(sPath + "Resource\\C1.png", UriKind.Relative));
+            _hoverImage = new BitmapImage(new Uri(sPath + "Resource\\C1_E.png", UriKind.Absolute));
+            _searchImage = new BitmapImage(new Uri(sPath + "Resource\\C1.png", UriKind.Absolute));
 
             _biCloseHover = new BitmapImage(new Uri(@"..\..\..\Resource\close_hover.png", UriKind.Relative));
             _biCloseNormal = new BitmapImage(new Uri(@"..\..\..\Resource\close_normal.png", UriKind.Relative));
