@@ -536,6 +536,8 @@ namespace RENRAREN.Modules.LogQuery
             // therefore marshalled through the Dispatcher. The export path, however, runs
             // ParseData directly on this thread.
             temp.GetInfo(ref iTotal, ref iPageNo, ref iPageCnt, ref strRecord, ref bSuccess);
+            // Any answer, failed or not, makes the search and export buttons usable again.
+            Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => BtnSearch.IsEnabled = BtnExport.IsEnabled = true));
             //只有当查询成功了才执行添加项
             if (!bSuccess)
             {
@@ -814,9 +816,7 @@ namespace RENRAREN.Modules.LogQuery
                     endTimeStr += " 23:59:59";
                 }
 
-                // The search button is disabled here. Only the shown code re-enables it, and
-                // nothing in these handlers does, so any change to this flow must keep that in
-                // mind.
+                // The search button is disabled here until the answer arrives.
                 BtnSearch.IsEnabled = false;
                 _searchOperator = string.Empty;
                 if (CmbOperator.SelectedValue != null)

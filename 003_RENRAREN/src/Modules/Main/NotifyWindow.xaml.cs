@@ -241,6 +241,7 @@ namespace RENRAREN.Modules.Main
             {
                 var win = new NotifyWindow(strPhoneNum, isCallIn) { Topmost = true };
                 _currentNotifyWindow = win;
+                win.Show();
             }
             catch (Exception ex)
             {
@@ -431,11 +432,6 @@ namespace RENRAREN.Modules.Main
         {
             _timerClose.Stop();
             _timerClose.Tick -= TimerCloseTick;
-        }
-
-        private void WindowLoaded(object sender, RoutedEventArgs e)
-        {
-
         }
 
         #region 背景区域窗体边线定义
