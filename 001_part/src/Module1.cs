@@ -53,6 +53,475 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
+    /// Creates the sink the callbacks report to (its constructor hands it to App) and registers the
+    /// service event with the exchange, so that the callbacks reach it.
+    /// </summary>
+    internal static int BsInitService()
+    {
+        WPFHost.sinkService = new RENRAREN.SinkBridgeService();
+        InitService((CPbxServiceEvent*)Marshal.AllocHGlobal(sizeof(CPbxServiceEvent)));
+        return 0;
+    }
+
+    internal static int BsAnsQueCallIn(string strCaller, string strCallerId, string strCallee, string strCalleeId)
+    {
+        NativeBlock b1, b2, b3, b4;
+        AnsQueCallin(Block(&b1, strCaller), Block(&b2, strCallerId), Block(&b3, strCallee), Block(&b4, strCalleeId));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsBindPhoneNum(string strUser, string strPsw, string strPhoneNum, string strIp)
+    {
+        NativeBlock b1, b2, b3, b4;
+        BindPhoneNum(Block(&b1, strUser), Block(&b2, strPsw), Block(&b3, strPhoneNum), Block(&b4, strIp));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsCallOut(string strCaller, string strCallerId, string strCallee, string strCallId)
+    {
+        NativeBlock b1, b2, b3, b4;
+        CallOut(Block(&b1, strCaller), Block(&b2, strCallerId), Block(&b3, strCallee), Block(&b4, strCallId));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsCancelCallOut(string strCaller, string strCallerId)
+    {
+        NativeBlock b1, b2;
+        CancelCallOut(Block(&b1, strCaller), Block(&b2, strCallerId));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsCancelExtenSpy(string strCaller, string strCallerId)
+    {
+        NativeBlock b1, b2;
+        CancelExtenSpy(Block(&b1, strCaller), Block(&b2, strCallerId));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsCancelForceBreak(string strCaller, string strCallerId)
+    {
+        NativeBlock b1, b2;
+        CancelForceBreak(Block(&b1, strCaller), Block(&b2, strCallerId));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsCancelForceInsert(string strCaller, string strCallerId)
+    {
+        NativeBlock b1, b2;
+        CancelForceInsert(Block(&b1, strCaller), Block(&b2, strCallerId));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsCancelHold(string strCaller, string strCallerId, string strCallee, string strCalleeId)
+    {
+        NativeBlock b1, b2, b3, b4;
+        CancelHold(Block(&b1, strCaller), Block(&b2, strCallerId), Block(&b3, strCallee), Block(&b4, strCalleeId));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsCancelTransfer(string strCaller, string strCallee, string strCallerId)
+    {
+        NativeBlock b1, b2, b3;
+        CancelTransfer(Block(&b1, strCaller), Block(&b2, strCallee), Block(&b3, strCallerId));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3);
+        return 0;
+    }
+
+    internal static int BsChangePassword(string strUser, string strOldPsw, string strNewPsw)
+    {
+        NativeBlock b1, b2, b3;
+        ChangePassword(Block(&b1, strUser), Block(&b2, strOldPsw), Block(&b3, strNewPsw));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3);
+        return 0;
+    }
+
+    internal static int BsConnectSocket(string strIp)
+    {
+        NativeBlock b1;
+        ConnectPbxSocket(Block(&b1, strIp));
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsCreateGroup(string strGroup, int eLimit, int eDnd, int iAllowOut, int iAllowMemberCall)
+    {
+        NativeBlock b1;
+        CreateGroup(Block(&b1, strGroup), (Ext_Limit)eLimit, (Ext_Dnd_Status)eDnd, iAllowOut, iAllowMemberCall);
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsDeleteGroup(string strGroup, int isKeepEntenInfo)
+    {
+        NativeBlock b1;
+        DeleteGroup(Block(&b1, strGroup), isKeepEntenInfo);
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsExtenSpy(string strCaller, string strCallerId, string strCallee)
+    {
+        NativeBlock b1, b2, b3;
+        ExtenSpy(Block(&b1, strCaller), Block(&b2, strCallerId), Block(&b3, strCallee));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3);
+        return 0;
+    }
+
+    internal static int BsForceBreak(string strCaller, string strCallerId, string strCallee, string strMode)
+    {
+        NativeBlock b1, b2, b3, b4;
+        ForceBreak(Block(&b1, strCaller), Block(&b2, strCallerId), Block(&b3, strCallee), Block(&b4, strMode));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsForceInsert(string strCaller, string strCallerId, string strCallee, string strMode)
+    {
+        NativeBlock b1, b2, b3, b4;
+        ForceInsert(Block(&b1, strCaller), Block(&b2, strCallerId), Block(&b3, strCallee), Block(&b4, strMode));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsHeartBeat(string strUser, string strPhone)
+    {
+        NativeBlock b1, b2;
+        HeartBeat(Block(&b1, strUser), Block(&b2, strPhone));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsHold(string strCaller, string strCallerId, string strCallee, string strCalleeId)
+    {
+        NativeBlock b1, b2, b3, b4;
+        Hold(Block(&b1, strCaller), Block(&b2, strCallerId), Block(&b3, strCallee), Block(&b4, strCalleeId));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsJoinGroup(string strGroup, string strExtNums, int eLimit, int isSyncLimit)
+    {
+        NativeBlock b1, b2;
+        JoinGroup(Block(&b1, strGroup), Block(&b2, strExtNums), (Ext_Limit)eLimit, isSyncLimit);
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsLogout(string strUser)
+    {
+        NativeBlock b1;
+        Logout(Block(&b1, strUser));
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsPauseService(string strPhoneNum)
+    {
+        NativeBlock b1;
+        PauseService(Block(&b1, strPhoneNum));
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsPickup(string strCaller, string strCallee)
+    {
+        NativeBlock b1, b2;
+        Pickup(Block(&b1, strCaller), Block(&b2, strCallee));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsQueryAlarmResultLog(string strStartTime, string strEndTime, int iCategory, int iObject, string strInquiry, int iPageCount, int iPageNo)
+    {
+        NativeBlock b1, b2, b3;
+        QueryAlarmResultLog(Block(&b1, strStartTime), Block(&b2, strEndTime), iCategory, iObject, Block(&b3, strInquiry), iPageCount, iPageNo);
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3);
+        return 0;
+    }
+
+    internal static int BsQueryCallList(string pStartTime, string pEndTime, string pCallType, string strDisposition, string strDirection, int iSrcType, string pSource, int iDstType, string pDst, int iPageCount, int iPageNo)
+    {
+        NativeBlock b1, b2, b3, b4, b5, b6, b7;
+        QueryCallList(Block(&b1, pStartTime), Block(&b2, pEndTime), Block(&b3, pCallType), Block(&b4, strDisposition), Block(&b5, strDirection), iSrcType, Block(&b6, pSource), iDstType, Block(&b7, pDst), iPageCount, iPageNo);
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4); ReleaseString(&b5); ReleaseString(&b6); ReleaseString(&b7);
+        return 0;
+    }
+
+    internal static int BsQueryCurrentTone(string strType, string strQueueNum)
+    {
+        NativeBlock b1, b2;
+        QueryCurrentTone(Block(&b1, strType), Block(&b2, strQueueNum));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsQueryExtenClock(int iObject, string strInquiry, int iStatus, int iPageCount, int iPageNo)
+    {
+        NativeBlock b1;
+        QueryExtenClock(iObject, Block(&b1, strInquiry), iStatus, iPageCount, iPageNo);
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsQueryExtenDND(int iObject, string strInquiry, int iStatus, int iPageCount, int iPageNo)
+    {
+        NativeBlock b1;
+        QueryExtenDND(iObject, Block(&b1, strInquiry), iStatus, iPageCount, iPageNo);
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsQueryExtenInfo(string strExtNum)
+    {
+        NativeBlock b1;
+        QueryExtenInfo(Block(&b1, strExtNum));
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsQueryGroupExten(string strGroup)
+    {
+        NativeBlock b1;
+        QueryGroupExten(Block(&b1, strGroup));
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsQueryGroupInfo(string strGroupName)
+    {
+        NativeBlock b1;
+        QueryGroupInfo(Block(&b1, strGroupName));
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsQueryGroupRelevance(string strGroup)
+    {
+        NativeBlock b1;
+        QueryGroupRelevance(Block(&b1, strGroup));
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsQueryNightExten(string strExten)
+    {
+        NativeBlock b1;
+        QueryNightExten(Block(&b1, strExten));
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsQueryOperationLog(string strStartTime, string strEndTime, int iCategory, string strOperator, int iObject, string strInquiry, int iOperateType, int iPageCount, int iPageNo)
+    {
+        NativeBlock b1, b2, b3, b4;
+        QueryOperationLog(Block(&b1, strStartTime), Block(&b2, strEndTime), iCategory, Block(&b3, strOperator), iObject, Block(&b4, strInquiry), iOperateType, iPageCount, iPageNo);
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsQueryQueue(string strExten)
+    {
+        NativeBlock b1;
+        QueryQueue(Block(&b1, strExten));
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsQuitGroup(string strExt, string strQuitGroup, int isSyncLimit, int joinGroupLimit)
+    {
+        NativeBlock b1, b2;
+        QuitGroup(Block(&b1, strExt), Block(&b2, strQuitGroup), isSyncLimit, joinGroupLimit);
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsReBindPhone(string strUser, string strPsw, string strPhoneNum)
+    {
+        NativeBlock b1, b2, b3;
+        ReBindPhone(Block(&b1, strUser), Block(&b2, strPsw), Block(&b3, strPhoneNum));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3);
+        return 0;
+    }
+
+    internal static int BsResumeService(string strPhoneNum)
+    {
+        NativeBlock b1;
+        ResumeService(Block(&b1, strPhoneNum));
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsSetExtAlarmClock(string strExtNum, string strAlarm)
+    {
+        NativeBlock b1, b2;
+        SetExtAlarmClock(Block(&b1, strExtNum), Block(&b2, strAlarm));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsSetExtDndStatus(string strExtNum, int status, string strStart, string strEnd)
+    {
+        NativeBlock b1, b2, b3;
+        SetExtDndStatus(Block(&b1, strExtNum), (Ext_Dnd_Status)status, Block(&b2, strStart), Block(&b3, strEnd));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3);
+        return 0;
+    }
+
+    internal static int BsSetExtLimit(string strExtNum, int eLimit)
+    {
+        NativeBlock b1;
+        SetExtLimit(Block(&b1, strExtNum), (Ext_Limit)eLimit);
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsSetExtName(string strExtNum, string strExtName)
+    {
+        NativeBlock b1, b2;
+        SetExtName(Block(&b1, strExtNum), Block(&b2, strExtName));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsSetGroupAlarmClock(string strGroup, string strAlarm)
+    {
+        NativeBlock b1, b2;
+        SetGroupAlarmClock(Block(&b1, strGroup), Block(&b2, strAlarm));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsSetGroupDnd(string strGroup, int eDnd, string strStart, string strEnd)
+    {
+        NativeBlock b1, b2, b3;
+        SetGroupDnd(Block(&b1, strGroup), (Ext_Dnd_Status)eDnd, Block(&b2, strStart), Block(&b3, strEnd));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3);
+        return 0;
+    }
+
+    internal static int BsSetGroupProp(string strOldGroup, string strNewGroup, int iKeepLimit, int eLimit, int eDnd, string strStart, string strEnd, int iAllowOut, int iAllowMemberCall)
+    {
+        NativeBlock b1, b2, b3, b4;
+        SetGroupProp(Block(&b1, strOldGroup), Block(&b2, strNewGroup), iKeepLimit, (Ext_Limit)eLimit, (Ext_Dnd_Status)eDnd, Block(&b3, strStart), Block(&b4, strEnd), iAllowOut, iAllowMemberCall);
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsSetGroupRelation(string strGroup, string strRelatedGroups, int total, int sn, int isLast)
+    {
+        NativeBlock b1, b2;
+        SetGroupRelation(Block(&b1, strGroup), Block(&b2, strRelatedGroups), total, sn, isLast);
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsSetHoldTone(string strExten, string strToneFile)
+    {
+        NativeBlock b1, b2;
+        SetHoldTone(Block(&b1, strExten), Block(&b2, strToneFile));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsSetNightService(string strExtNum, int eUse)
+    {
+        NativeBlock b1;
+        SetNightService(Block(&b1, strExtNum), (Ext_Use)eUse);
+        ReleaseString(&b1);
+        return 0;
+    }
+
+    internal static int BsSetNightTransfer(string strExtNum, int eType, string strTransferTo)
+    {
+        NativeBlock b1, b2;
+        SetNightTransfer(Block(&b1, strExtNum), (Ext_Night_Transfer_Type)eType, Block(&b2, strTransferTo));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsSetQueueCRBT(string strExten, string strQueueNum, int iUse, int iSynMember, string strToneFile)
+    {
+        NativeBlock b1, b2, b3;
+        SetQueueCRBT(Block(&b1, strExten), Block(&b2, strQueueNum), iUse, iSynMember, Block(&b3, strToneFile));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3);
+        return 0;
+    }
+
+    internal static int BsSetTransTone(string strExten, string strToneFile)
+    {
+        NativeBlock b1, b2;
+        SetTransTone(Block(&b1, strExten), Block(&b2, strToneFile));
+        ReleaseString(&b1); ReleaseString(&b2);
+        return 0;
+    }
+
+    internal static int BsSyncMsg(string extenNum, int syncScope, string syncUser, int operateType, string msgType, string strMsg)
+    {
+        NativeBlock b1, b2, b3, b4;
+        SyncMsg(Block(&b1, extenNum), syncScope, Block(&b2, syncUser), operateType, Block(&b3, msgType), Block(&b4, strMsg));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsTransSwitch(string strCaller, string strCallerId, string strSwitchTo, string strSwitchToId)
+    {
+        NativeBlock b1, b2, b3, b4;
+        TransSwitch(Block(&b1, strCaller), Block(&b2, strCallerId), Block(&b3, strSwitchTo), Block(&b4, strSwitchToId));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3); ReleaseString(&b4);
+        return 0;
+    }
+
+    internal static int BsTransfer(string strCaller, string strCallee, string strCallerId)
+    {
+        NativeBlock b1, b2, b3;
+        Transfer(Block(&b1, strCaller), Block(&b2, strCallee), Block(&b3, strCallerId));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3);
+        return 0;
+    }
+
+    internal static int BsVoiceMessage(string strCaller, string strCallee, string strCallerId)
+    {
+        NativeBlock b1, b2, b3;
+        VoiceMessage(Block(&b1, strCaller), Block(&b2, strCallee), Block(&b3, strCallerId));
+        ReleaseString(&b1); ReleaseString(&b2); ReleaseString(&b3);
+        return 0;
+    }
+
+    /// <summary>
+    /// Builds a native string block in the caller's storage from the ANSI bytes (system code page)
+    /// of a managed string, as the marshaller passed strings to the library. The caller releases it.
+    /// </summary>
+    private static NativeBlock* Block(NativeBlock* block, string text)
+    {
+        fixed (byte* ansi = System.Text.Encoding.Default.GetBytes(text + "\0"))
+        {
+            return CreateString(block, (sbyte*)ansi);
+        }
+    }
+
+    /// <summary>
+    /// Reads zero-terminated ANSI text (system code page) into a string; a null pointer reads as empty.
+    /// </summary>
+    internal static string UnmanagedStringA2ManagedString(sbyte* str)
+    {
+        if (str == null)
+        {
+            return string.Empty;
+        }
+        int n = 0;
+        while (str[n] != 0) n++;
+        return new string(str, 0, n, System.Text.Encoding.Default);
+    }
+
+    /// <summary>
     /// The record holds six native string blocks 28 bytes apart, at offsets 0, 28, 56, 84, 112 and
     /// 140, followed by a success byte at 168 (6 × 28). Changing the native struct means updating
     /// every offset here.

@@ -5,57 +5,45 @@ using System.Runtime.InteropServices;
 namespace RENRAREN
 {
     /// <summary>
-    /// Static P/Invoke declarations for the native bridge library. Every call returns an int status
-    /// from the library, and none of the declarations set a CharSet, so strings are marshalled as
-    /// ANSI.
+    /// Static entry points of the bridge library. Those the program calls hand on to Module1, the
+    /// bridge's managed half, which passes strings on as ANSI; the others remain P/Invoke
+    /// declarations that set no CharSet, so strings are marshalled as ANSI. Every call returns an
+    /// int status.
     /// </summary>
     public class WrapBridgeService
     {
-        [DllImport("bridgeService.dll", EntryPoint = "_BsInitService@0")]
-        public static extern int BsInitService();
+        public static int BsInitService() => Module1.BsInitService();
 
         /// <summary>
         /// The server address goes in as a string. Connecting has no user argument, so login and
         /// binding happen separately through BsBindPhoneNum.
         /// </summary>
-        [DllImport("bridgeService.dll", EntryPoint = "_BsConnectSocket@4")]
-        public static extern int BsConnectSocket(string strIp);
+        public static int BsConnectSocket(string strIp) => Module1.BsConnectSocket(strIp);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsDisConnectSocket@0")]
-        public static extern int BsDisConnectSocket();
+        public static int BsDisConnectSocket() => Module1.BsDisConnectSocket();
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsLogout@4")]
-        public static extern int BsLogout(string strUser);
+        public static int BsLogout(string strUser) => Module1.BsLogout(strUser);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsHeartBeat@8")]
-        public static extern int BsHeartBeat(string strUser, string strPhone);
+        public static int BsHeartBeat(string strUser, string strPhone) => Module1.BsHeartBeat(strUser, strPhone);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsBindPhoneNum@16")]
-        public static extern int BsBindPhoneNum(string strUser, string strPsw, string strPhoneNum, string strIp);
+        public static int BsBindPhoneNum(string strUser, string strPsw, string strPhoneNum, string strIp) => Module1.BsBindPhoneNum(strUser, strPsw, strPhoneNum, strIp);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsReBindPhone@12")]
-        public static extern int BsReBindPhone(string strUser, string strPsw, string strPhoneNum);
+        public static int BsReBindPhone(string strUser, string strPsw, string strPhoneNum) => Module1.BsReBindPhone(strUser, strPsw, strPhoneNum);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsChangePassword@12")]
-        public static extern int BsChangePassword(string strUser, string strOldPsw, string strNewPsw);
+        public static int BsChangePassword(string strUser, string strOldPsw, string strNewPsw) => Module1.BsChangePassword(strUser, strOldPsw, strNewPsw);
 
         [DllImport("bridgeService.dll", EntryPoint = "_BsConfigApp@0")]
         public static extern int BsConfigApp();
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSyncMsg@24")]
-        public static extern int BsSyncMsg(string extenNum, int syncScope, string syncUser, int operateType, string msgType, string strMsg);
+        public static int BsSyncMsg(string extenNum, int syncScope, string syncUser, int operateType, string msgType, string strMsg) => Module1.BsSyncMsg(extenNum, syncScope, syncUser, operateType, msgType, strMsg);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetExtLimit@8")]
-        public static extern int BsSetExtLimit(string strExtNum, int eLimit);
+        public static int BsSetExtLimit(string strExtNum, int eLimit) => Module1.BsSetExtLimit(strExtNum, eLimit);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetExtName@8")]
-        public static extern int BsSetExtName(string strExtNum, string strExtName);
+        public static int BsSetExtName(string strExtNum, string strExtName) => Module1.BsSetExtName(strExtNum, strExtName);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetExtDndStatus@16")]
-        public static extern int BsSetExtDndStatus(string strExtNum, int status, string strStart, string strEnd);
+        public static int BsSetExtDndStatus(string strExtNum, int status, string strStart, string strEnd) => Module1.BsSetExtDndStatus(strExtNum, status, strStart, strEnd);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetExtAlarmClock@8")]
-        public static extern int BsSetExtAlarmClock(string strExtNum, string strAlarm);
+        public static int BsSetExtAlarmClock(string strExtNum, string strAlarm) => Module1.BsSetExtAlarmClock(strExtNum, strAlarm);
 
         [DllImport("bridgeService.dll", EntryPoint = "_BsSetExtProp@20")]
         public static extern int BsSetExtProp(string strExtNum, int eLimit, string strGroup, int status, string strAlarm);
@@ -68,97 +56,73 @@ namespace RENRAREN
         /// where this call falls in the sequence, so callers must keep the same total across a run
         /// and set isLast on the final call.
         /// </summary>
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetGroupRelation@20")]
-        public static extern int BsSetGroupRelation(string strGroup, string strRelatedGroups, int total, int sn, int isLast);
+        public static int BsSetGroupRelation(string strGroup, string strRelatedGroups, int total, int sn, int isLast) => Module1.BsSetGroupRelation(strGroup, strRelatedGroups, total, sn, isLast);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsCreateGroup@20")]
-        public static extern int BsCreateGroup(string strGroup, int eLimit, int eDnd, int iAllowOut, int iAllowMemberCall);
+        public static int BsCreateGroup(string strGroup, int eLimit, int eDnd, int iAllowOut, int iAllowMemberCall) => Module1.BsCreateGroup(strGroup, eLimit, eDnd, iAllowOut, iAllowMemberCall);
 
         [DllImport("bridgeService.dll", EntryPoint = "_BsSetGroupLimit@8")]
         public static extern int BsSetGroupLimit(string strGroup, int eLimit);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetGroupDnd@16")]
-
-        public static extern int BsSetGroupDnd(string strGroup, int eDnd, string strStart, string strEnd);
+        public static int BsSetGroupDnd(string strGroup, int eDnd, string strStart, string strEnd) => Module1.BsSetGroupDnd(strGroup, eDnd, strStart, strEnd);
         /// <summary>
         /// There are nine arguments, giving 36 bytes. Argument order must match the native
         /// prototype exactly, because the marshaller maps them by position, not by name.
         /// </summary>
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetGroupProp@36")]
-        public static extern int BsSetGroupProp(string strOldGroup, string strNewGroup, int iKeepLimit, int eLimit, int eDnd, string strStart, string strEnd, int iAllowOut, int iAllowMemberCall);
+        public static int BsSetGroupProp(string strOldGroup, string strNewGroup, int iKeepLimit, int eLimit, int eDnd, string strStart, string strEnd, int iAllowOut, int iAllowMemberCall) => Module1.BsSetGroupProp(strOldGroup, strNewGroup, iKeepLimit, eLimit, eDnd, strStart, strEnd, iAllowOut, iAllowMemberCall);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsJoinGroup@16")]
-        public static extern int BsJoinGroup(string strGroup, string strExtNums, int eLimit, int isSyncLimit);
+        public static int BsJoinGroup(string strGroup, string strExtNums, int eLimit, int isSyncLimit) => Module1.BsJoinGroup(strGroup, strExtNums, eLimit, isSyncLimit);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQuitGroup@16")]
-        public static extern int BsQuitGroup(string strExt, string strQuitGroup, int isSyncLimit, int joinGroupLimit);
+        public static int BsQuitGroup(string strExt, string strQuitGroup, int isSyncLimit, int joinGroupLimit) => Module1.BsQuitGroup(strExt, strQuitGroup, isSyncLimit, joinGroupLimit);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsDeleteGroup@8")]
-        public static extern int BsDeleteGroup(string strGroup, int isKeepEntenInfo);
+        public static int BsDeleteGroup(string strGroup, int isKeepEntenInfo) => Module1.BsDeleteGroup(strGroup, isKeepEntenInfo);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetGroupAlarmClock@8")]
-        public static extern int BsSetGroupAlarmClock(string strGroup, string strAlarm);
+        public static int BsSetGroupAlarmClock(string strGroup, string strAlarm) => Module1.BsSetGroupAlarmClock(strGroup, strAlarm);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryNightExten@4")]
-        public static extern int BsQueryNightExten(string strExten);
+        public static int BsQueryNightExten(string strExten) => Module1.BsQueryNightExten(strExten);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryOperators@0")]
-        public static extern int BsQueryOperators();
+        public static int BsQueryOperators() => Module1.BsQueryOperators();
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryOutRoutes@0")]
-        public static extern int BsQueryOutRoutes();
+        public static int BsQueryOutRoutes() => Module1.BsQueryOutRoutes();
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryAllExtens@0")]
-        public static extern int BsQueryAllExtens();
+        public static int BsQueryAllExtens() => Module1.BsQueryAllExtens();
 
         [DllImport("bridgeService.dll", EntryPoint = "_BsQueryAllExtensInfo@0")]
         public static extern int BsQueryAllExtensInfo();
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryExtenInfo@4")]
-        public static extern int BsQueryExtenInfo(string strExtNum);
+        public static int BsQueryExtenInfo(string strExtNum) => Module1.BsQueryExtenInfo(strExtNum);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryGroupInfo@4")]
-        public static extern int BsQueryGroupInfo(string strGroupName);
+        public static int BsQueryGroupInfo(string strGroupName) => Module1.BsQueryGroupInfo(strGroupName);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryGroupExten@4")]
-        public static extern int BsQueryGroupExten(string strGroup);
+        public static int BsQueryGroupExten(string strGroup) => Module1.BsQueryGroupExten(strGroup);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryGroupRelevance@4")]
-        public static extern int BsQueryGroupRelevance(string strGroup);
+        public static int BsQueryGroupRelevance(string strGroup) => Module1.BsQueryGroupRelevance(strGroup);
 
         /// <summary>
         /// There are eleven arguments, giving 44 bytes. The last two select one page of results:
         /// page size and page number.
         /// </summary>
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryCallList@44")]
-        public static extern int BsQueryCallList(string pStartTime, string pEndTime, string pCallType, string strDisposition, string strDirection, 
-            int iSrcType, string pSource, int iDstType, string pDst, int iPageCount, int iPageNo);
+        public static int BsQueryCallList(string pStartTime, string pEndTime, string pCallType, string strDisposition, string strDirection, 
+            int iSrcType, string pSource, int iDstType, string pDst, int iPageCount, int iPageNo) => Module1.BsQueryCallList(pStartTime, pEndTime, pCallType, strDisposition, strDirection, iSrcType, pSource, iDstType, pDst, iPageCount, iPageNo);
 
         /// <summary>
         /// There are nine arguments, giving 36 bytes. Paging works as in BsQueryCallList, with
         /// iPageCount and iPageNo at the end.
         /// </summary>
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryOperationLog@36")]
-        public static extern int BsQueryOperationLog(string strStartTime, string strEndTime, int iCategory, string strOperator, int iObject, 
-            string strInquiry, int iOperateType, int iPageCount, int iPageNo);
+        public static int BsQueryOperationLog(string strStartTime, string strEndTime, int iCategory, string strOperator, int iObject, 
+            string strInquiry, int iOperateType, int iPageCount, int iPageNo) => Module1.BsQueryOperationLog(strStartTime, strEndTime, iCategory, strOperator, iObject, strInquiry, iOperateType, iPageCount, iPageNo);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryExtenClock@20")]
-        public static extern int BsQueryExtenClock(int iObject, string strInquiry, int iStatus, int iPageCount, int iPageNo);
+        public static int BsQueryExtenClock(int iObject, string strInquiry, int iStatus, int iPageCount, int iPageNo) => Module1.BsQueryExtenClock(iObject, strInquiry, iStatus, iPageCount, iPageNo);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryExtenDND@20")]
-        public static extern int BsQueryExtenDND(int iObject, string strInquiry, int iStatus, int iPageCount, int iPageNo);
+        public static int BsQueryExtenDND(int iObject, string strInquiry, int iStatus, int iPageCount, int iPageNo) => Module1.BsQueryExtenDND(iObject, strInquiry, iStatus, iPageCount, iPageNo);
 
         /// <summary>
         /// There are seven arguments, giving 28 bytes.
         /// </summary>
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryAlarmResultLog@28")]
-        public static extern int BsQueryAlarmResultLog(string strStartTime, string strEndTime, int iCategory, int iObject, string strInquiry, int iPageCount, int iPageNo);
+        public static int BsQueryAlarmResultLog(string strStartTime, string strEndTime, int iCategory, int iObject, string strInquiry, int iPageCount, int iPageNo) => Module1.BsQueryAlarmResultLog(strStartTime, strEndTime, iCategory, iObject, strInquiry, iPageCount, iPageNo);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryQueue@4")]
-        public static extern int BsQueryQueue(string strExten);
+        public static int BsQueryQueue(string strExten) => Module1.BsQueryQueue(strExten);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsQueryCurrentTone@8")]
-        public static extern int BsQueryCurrentTone(string strType, string strQueueNum);
+        public static int BsQueryCurrentTone(string strType, string strQueueNum) => Module1.BsQueryCurrentTone(strType, strQueueNum);
 
         [DllImport("bridgeService.dll", EntryPoint = "_BsQueryExtenStatus@4")]
         public static extern int BsQueryExtenStatus(string strExten);
@@ -170,81 +134,58 @@ namespace RENRAREN
         /// Transfer and CancelTransfer take the same three arguments in the same order, so a cancel
         /// can reuse exactly the values passed to the transfer.
         /// </summary>
-        [DllImport("bridgeService.dll", EntryPoint = "_BsTransfer@12")]
-        public static extern int BsTransfer(string strCaller, string strCallee, string strCallerId);
+        public static int BsTransfer(string strCaller, string strCallee, string strCallerId) => Module1.BsTransfer(strCaller, strCallee, strCallerId);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsCancelTransfer@12")]
-        public static extern int BsCancelTransfer(string strCaller, string strCallee, string strCallerId);
+        public static int BsCancelTransfer(string strCaller, string strCallee, string strCallerId) => Module1.BsCancelTransfer(strCaller, strCallee, strCallerId);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsTransSwitch@16")]
-        public static extern int BsTransSwitch(string strCaller, string strCallerId, string strSwitchTo, string strSwitchToId);
+        public static int BsTransSwitch(string strCaller, string strCallerId, string strSwitchTo, string strSwitchToId) => Module1.BsTransSwitch(strCaller, strCallerId, strSwitchTo, strSwitchToId);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsForceInsert@16")]
-        public static extern int BsForceInsert(string strCaller, string strCallerId, string strCallee, string strMode);
+        public static int BsForceInsert(string strCaller, string strCallerId, string strCallee, string strMode) => Module1.BsForceInsert(strCaller, strCallerId, strCallee, strMode);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsCancelForceInsert@8")]
-        public static extern int BsCancelForceInsert(string strCaller, string strCallerId);
+        public static int BsCancelForceInsert(string strCaller, string strCallerId) => Module1.BsCancelForceInsert(strCaller, strCallerId);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsForceBreak@16")]
-        public static extern int BsForceBreak(string strCaller, string strCallerId, string strCallee, string strMode);
+        public static int BsForceBreak(string strCaller, string strCallerId, string strCallee, string strMode) => Module1.BsForceBreak(strCaller, strCallerId, strCallee, strMode);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsCancelForceBreak@8")]
-        public static extern int BsCancelForceBreak(string strCaller, string strCallerId);
+        public static int BsCancelForceBreak(string strCaller, string strCallerId) => Module1.BsCancelForceBreak(strCaller, strCallerId);
 
         /// <summary>
         /// Hold and CancelHold share one argument layout, caller and its id followed by callee and
         /// its id, so the cancel can mirror the original call.
         /// </summary>
-        [DllImport("bridgeService.dll", EntryPoint = "_BsHold@16")]
-        public static extern int BsHold(string strCaller, string strCallerId, string strCallee, string strCalleeId);
+        public static int BsHold(string strCaller, string strCallerId, string strCallee, string strCalleeId) => Module1.BsHold(strCaller, strCallerId, strCallee, strCalleeId);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsCancelHold@16")]
-        public static extern int BsCancelHold(string strCaller, string strCallerId, string strCallee, string strCalleeId);
+        public static int BsCancelHold(string strCaller, string strCallerId, string strCallee, string strCalleeId) => Module1.BsCancelHold(strCaller, strCallerId, strCallee, strCalleeId);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsPickup@8")]
-        public static extern int BsPickup(string strCaller, string strCallee);
+        public static int BsPickup(string strCaller, string strCallee) => Module1.BsPickup(strCaller, strCallee);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsAnsQueCallIn@16")]
-        public static extern int BsAnsQueCallIn(string strCaller, string strCallerId, string strCallee, string strCalleeId);
+        public static int BsAnsQueCallIn(string strCaller, string strCallerId, string strCallee, string strCalleeId) => Module1.BsAnsQueCallIn(strCaller, strCallerId, strCallee, strCalleeId);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsCallOut@16")]
-        public static extern int BsCallOut(string strCaller, string strCallerId, string strCallee, string strCallId);
+        public static int BsCallOut(string strCaller, string strCallerId, string strCallee, string strCallId) => Module1.BsCallOut(strCaller, strCallerId, strCallee, strCallId);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsCancelCallOut@8")]
-        public static extern int BsCancelCallOut(string strCaller, string strCallerId);
+        public static int BsCancelCallOut(string strCaller, string strCallerId) => Module1.BsCancelCallOut(strCaller, strCallerId);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetNightService@8")]
-        public static extern int BsSetNightService(string strExtNum, int eUse);
+        public static int BsSetNightService(string strExtNum, int eUse) => Module1.BsSetNightService(strExtNum, eUse);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetNightTransfer@12")]
-        public static extern int BsSetNightTransfer(string strExtNum, int eType, string strTransferTo);
+        public static int BsSetNightTransfer(string strExtNum, int eType, string strTransferTo) => Module1.BsSetNightTransfer(strExtNum, eType, strTransferTo);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsVoiceMessage@12")]
-        public static extern int BsVoiceMessage(string strCaller, string strCallee, string strCallerId);
+        public static int BsVoiceMessage(string strCaller, string strCallee, string strCallerId) => Module1.BsVoiceMessage(strCaller, strCallee, strCallerId);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsPauseService@4")]
-        public static extern int BsPauseService(string strPhoneNum);
+        public static int BsPauseService(string strPhoneNum) => Module1.BsPauseService(strPhoneNum);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsResumeService@4")]
-        public static extern int BsResumeService(string strPhoneNum);
+        public static int BsResumeService(string strPhoneNum) => Module1.BsResumeService(strPhoneNum);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsExtenSpy@12")]
-        public static extern int BsExtenSpy(string strCaller, string strCallerId, string strCallee);
+        public static int BsExtenSpy(string strCaller, string strCallerId, string strCallee) => Module1.BsExtenSpy(strCaller, strCallerId, strCallee);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsCancelExtenSpy@8")]
-        public static extern int BsCancelExtenSpy(string strCaller, string strCallerId);
+        public static int BsCancelExtenSpy(string strCaller, string strCallerId) => Module1.BsCancelExtenSpy(strCaller, strCallerId);
 
         /// <summary>
         /// There are five arguments, giving 20 bytes.
         /// </summary>
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetQueueCRBT@20")]
-        public static extern int BsSetQueueCRBT(string strExten, string strQueueNum, int iUse, int iSynMember, string strToneFile);
+        public static int BsSetQueueCRBT(string strExten, string strQueueNum, int iUse, int iSynMember, string strToneFile) => Module1.BsSetQueueCRBT(strExten, strQueueNum, iUse, iSynMember, strToneFile);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetTransTone@8")]
-        public static extern int BsSetTransTone(string strExten, string strToneFile);
+        public static int BsSetTransTone(string strExten, string strToneFile) => Module1.BsSetTransTone(strExten, strToneFile);
 
-        [DllImport("bridgeService.dll", EntryPoint = "_BsSetHoldTone@8")]
-        public static extern int BsSetHoldTone(string strExten, string strToneFile);
+        public static int BsSetHoldTone(string strExten, string strToneFile) => Module1.BsSetHoldTone(strExten, strToneFile);
 
         [DllImport("bridgeService.dll", EntryPoint = "_BsCreateConf@8")]
         public static extern int BsCreateConf(string confName, string strTime);
