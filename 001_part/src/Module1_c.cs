@@ -62,7 +62,6 @@ internal unsafe partial class Module1
     /// Results reach the application through the matching callback in Module1.cs, not through this
     /// return value.
     /// </summary>
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfMember(NativeBlock* PbxConfMemberInfo, NativeBlock* PbxConfMemberInfoResult, NativeBlock* PbxConfMemberInfoResultError);
 
@@ -70,42 +69,33 @@ internal unsafe partial class Module1
     /// The six block arguments are passed positionally. Their order must match the native export,
     /// because nothing checks the names across the boundary.
     /// </summary>
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 SetConfGroup(NativeBlock* PbxConfGroupInfo, NativeBlock* PbxConfGroupInfoResult, NativeBlock* PbxConfGroupInfoResultError, NativeBlock* PbxConfGroupInfoResultErrorListError, NativeBlock* PbxConfGroupInfoResultErrorListError2, NativeBlock* PbxConfGroupInfoResultErrorListError3);
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 QueryConfGroups(NativeBlock* PbxConfGroupInfo);
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfTimeUpdate(NativeBlock* PbxConfTimeUpdateInfo, NativeBlock* PbxConfTimeUpdateInfoError);
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfListen(NativeBlock* PbxConfListenInfo, NativeBlock* PbxConfListenInfoResultError);
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfSpeak(NativeBlock* PbxConfSpeakInfo, NativeBlock* PbxConfSpeakInfoResultError);
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfKick(NativeBlock* PbxConfKickInfo, NativeBlock* PbxConfKickInfoResultError);
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfInvite(NativeBlock* PbxConfInviteInfo, NativeBlock* PbxConfInviteInfoResultError);
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 EndConf(NativeBlock* PbxConfMeetmeEndInfo);
 
     /// <summary>
     /// The outcome of this command arrives through ConveneConfCallback.
     /// </summary>
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 CreateConf(NativeBlock* PbxConfConveneConfInfo, NativeBlock* PbxConfConveneConfInfoResultError);
 
@@ -117,11 +107,9 @@ internal unsafe partial class Module1
     /// </summary>
     public static Int32 ExtenSpy(NativeBlock* PbxExtenSpyInfo, NativeBlock* PbxExtenSpyInfoResultError, NativeBlock* PbxExtenSpyInfoResultError2) => PbxExchange.ExtenSpy(Str(PbxExtenSpyInfo), Str(PbxExtenSpyInfoResultError), Str(PbxExtenSpyInfoResultError2));
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 QueryExtenVoiceMsg(NativeBlock* PbxExten);
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 QueryExtenStatus(NativeBlock* PbxExten);
 
@@ -190,7 +178,6 @@ internal unsafe partial class Module1
     /// </summary>
     public static Int32 CallOut(NativeBlock* PbxCallInfo, NativeBlock* PbxCallInfoResultError, NativeBlock* PbxCallInfoResultError2, NativeBlock* PbxCallInfoResultError3) => PbxExchange.CallOut(Str(PbxCallInfo), Str(PbxCallInfoResultError), Str(PbxCallInfoResultError2), Str(PbxCallInfoResultError3));
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ClearExtStatus(NativeBlock* PbxExten);
 
@@ -281,7 +268,6 @@ internal unsafe partial class Module1
 
     public static Int32 SetGroupDnd(NativeBlock* PbxConfGroupInfo, Ext_Dnd_Status Dnd, NativeBlock* PbxConfGroupInfoDndError, NativeBlock* PbxConfGroupInfoDndError2) => PbxExchange.SetGroupDnd(Str(PbxConfGroupInfo), Dnd, Str(PbxConfGroupInfoDndError), Str(PbxConfGroupInfoDndError2));
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 SetGroupLimit(NativeBlock* PbxConfGroupInfo, Ext_Limit Limit);
 
@@ -293,7 +279,6 @@ internal unsafe partial class Module1
 
     public static Int32 SetGroupRelation(NativeBlock* PbxConfGroupInfo, NativeBlock* PbxConfGroupInfoResultError, Int32 OnOff, Int32 AssignExten, Int32 UpdateRecCall) => PbxExchange.SetGroupRelation(Str(PbxConfGroupInfo), Str(PbxConfGroupInfoResultError), OnOff, AssignExten, UpdateRecCall);
 
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 SetExtProp(NativeBlock* PbxExtenInfo, Ext_Limit Limit, NativeBlock* Welcome, Ext_Dnd_Status Dnd, NativeBlock* WelcomeResultError);
 

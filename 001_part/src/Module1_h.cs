@@ -36,7 +36,6 @@ internal unsafe partial class Module1
     /// ThisCall destructor for the event object passed to InitService. After this call the pointer
     /// must not reach native code again.
     /// </summary>
-    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern CPbxServiceEvent* DestroyServiceEvent(CPbxServiceEvent* CPbxServiceEvent_Param);
 }

@@ -27,6 +27,8 @@ internal static unsafe partial class PbxExchange
 
     private sealed class Group
     {
+        // Each group is also a queue of the exchange, numbered from 6000 as it is created.
+        public readonly string Queue = "6" + (_queues++).ToString("000");
         public string Name, DndStart = "", DndEnd = "", Relevance = "", PendingRelevance = "";
         public int Limit = (int)CsExtLimit.ExtLimitCity, Dnd = (int)CsExtDndStatus.ExtDndCancel, AllowOut = 1, AllowMemberCall = 1;
     }
@@ -40,6 +42,7 @@ internal static unsafe partial class PbxExchange
     private static readonly List<string> CallList = new List<string>();
     private static readonly List<string> AlarmResults = new List<string>();
     private static string _user = string.Empty;
+    private static int _queues;
 
     static PbxExchange()
     {
@@ -85,9 +88,6 @@ internal static unsafe partial class PbxExchange
     // A row of the operation log, as Parser.ParseSetHistory reads it.
     private static void Log(string target, string type, string content) =>
         OperationLog.Add(string.Join("*", _user, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), string.Empty, target, type + ":" + content));
-
-    // Queues are the exchange's groups other than Default, numbered from 6001.
-    private static string QueueNum(string group) => "6" + (Groups.FindIndex(g => g.Name == group)).ToString("000");
 
     // The alarm text the screens send ("start*x*cycle*days*tone*times&...") as the log's clock list.
     private static string Clock(string alarm) =>
@@ -282,7 +282,7 @@ internal static unsafe partial class PbxExchange
         {
             e.NightType = (int)type;
             e.NightTo = transferTo;
-            Log(exten, "night_exten_set", QueueNum(e.Group) + "," + ((int)type == (int)CsExtNightTransferType.ExtNightTransferQueue ? "1," : "0,") + transferTo);
+            Log(exten, "night_exten_set", FindGroup(e.Group).Queue + "," + ((int)type == (int)CsExtNightTransferType.ExtNightTransferQueue ? "1," : "0,") + transferTo);
         }
         Answer<SetNightExtenInfo>(Module1.SetNightTransferCallback, 0, exten, 28, type, 32, transferTo, 60, _user, 88, Error(e != null), 116, e != null);
         return 0;
@@ -475,8 +475,8 @@ internal static unsafe partial class PbxExchange
     internal static int QueryQueue(string exten)
     {
         Exten e = Ext(exten);
-        string queues = string.Concat(Groups.Where(g => g.Name != DefaultGroup).Select(g => g.Name + "," + QueueNum(g.Name) + "&"));
-        Answer<QueueInfo>(Module1.QueryQueueCallback, 0, e == null || e.Group == DefaultGroup ? string.Empty : QueueNum(e.Group), 28, queues, 84, true);
+        string queues = string.Concat(Groups.Where(g => g.Name != DefaultGroup).Select(g => g.Name + "," + g.Queue + "&"));
+        Answer<QueueInfo>(Module1.QueryQueueCallback, 0, e == null || e.Group == DefaultGroup ? string.Empty : FindGroup(e.Group).Queue, 28, queues, 84, true);
         return 0;
     }
 
