@@ -8,8 +8,10 @@ namespace RENRAREN.Tests
 {
     /// <summary>
     /// Jobs that run through the bridge: WrapBridgeService, Module1, the exchange's stand-in,
-    /// Module1's callbacks and the sink's events.
+    /// Module1's callbacks and the sink's events. The sink and the exchange are shared by the
+    /// whole run, so classes that drive them join the "Exchange" collection and run one at a time.
     /// </summary>
+    [Collection("Exchange")]
     public class BridgeTests
     {
         private readonly SinkBridgeService _sink;
