@@ -217,15 +217,16 @@ internal static unsafe partial class PbxExchange
         return 0;
     }
 
+    // One extension, or the list "a,b,c" the batch screen sends.
     internal static int SetExtLimit(string exten, Ext_Limit limit)
     {
-        Exten e = Ext(exten);
-        if (e != null)
+        List<Exten> extens = List(exten);
+        foreach (Exten e in extens)
         {
             e.Limit = (int)limit;
-            Log(exten, "exten_permission", ((int)limit).ToString());
+            Log(e.Num, "exten_permission", ((int)limit).ToString());
         }
-        Answer<SetExtLimitInfo>(Module1.SetExtLimitCallback, 0, exten, 28, limit, 32, _user, 60, Error(e != null), 88, e != null);
+        Answer<SetExtLimitInfo>(Module1.SetExtLimitCallback, 0, exten, 28, limit, 32, _user, 60, Error(extens.Count > 0), 88, extens.Count > 0);
         return 0;
     }
 
@@ -241,17 +242,18 @@ internal static unsafe partial class PbxExchange
         return 0;
     }
 
+    // One extension, or "a,b" for the extensions from a to b.
     internal static int SetExtDndStatus(string exten, Ext_Dnd_Status dnd, string start, string end)
     {
-        Exten e = Ext(exten);
-        if (e != null)
+        List<Exten> extens = Range(exten);
+        foreach (Exten e in extens)
         {
             e.Dnd = (int)dnd;
             e.DndStart = start;
             e.DndEnd = end;
-            Log(exten, "exten_DND", (int)dnd == (int)CsExtDndStatus.ExtDndSet ? "set," + start + "," + end : "cancel");
+            Log(e.Num, "exten_DND", (int)dnd == (int)CsExtDndStatus.ExtDndSet ? "set," + start + "," + end : "cancel");
         }
-        Answer<SetExtDndInfo>(Module1.SetExtDndStatusCallback, 0, exten, 28, dnd, 32, start, 60, end, 88, _user, 116, Error(e != null), 144, e != null);
+        Answer<SetExtDndInfo>(Module1.SetExtDndStatusCallback, 0, exten, 28, dnd, 32, start, 60, end, 88, _user, 116, Error(extens.Count > 0), 144, extens.Count > 0);
         return 0;
     }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Runtime.Serialization;
 using RENRAREN.Utilities;
 using Xunit;
 
@@ -8,30 +7,15 @@ namespace RENRAREN.Tests
 {
     /// <summary>
     /// Jobs that run through the bridge: WrapBridgeService, Module1, the exchange's stand-in,
-    /// Module1's callbacks and the sink's events. The sink and the exchange are shared by the
-    /// whole run, so classes that drive them join the "Exchange" collection and run one at a time.
+    /// Module1's callbacks and the sink's events.
     /// </summary>
     [Collection("Exchange")]
-    public class BridgeTests
+    public class BridgeTests : ExchangeTest
     {
-        private readonly SinkBridgeService _sink;
-
-        public BridgeTests()
-        {
-            // The sink's constructor hands it to App, a WPF object that cannot be made under Mono.
-            _sink = (SinkBridgeService)FormatterServices.GetUninitializedObject(typeof(SinkBridgeService));
-            // The sink drops most results while nothing listens to HeartBeatEvent.
-            _sink.HeartBeatEvent += (sender, e) => { };
-            WPFHost.sinkService = _sink;
-            // Registers the service event with the exchange, the part of BsInitService that
-            // does not build the sink.
-            unsafe { Module1.InitService(null); }
-        }
-
         private QueryExtenInfoArgs QueryExten(string exten)
         {
             QueryExtenInfoArgs info = null;
-            _sink.QueryExtenInfoEvent += (sender, e) => info = (QueryExtenInfoArgs)e;
+            Sink.QueryExtenInfoEvent += (sender, e) => info = (QueryExtenInfoArgs)e;
             WrapBridgeService.BsQueryExtenInfo(exten);
             return info;
         }
@@ -48,7 +32,7 @@ namespace RENRAREN.Tests
         public void BindDeliversUserExtensionRightsAndSuccess()
         {
             BindPhoneEventArgs bind = null;
-            _sink.BindEvent += (sender, e) => bind = (BindPhoneEventArgs)e;
+            Sink.BindEvent += (sender, e) => bind = (BindPhoneEventArgs)e;
 
             WrapBridgeService.BsBindPhoneNum("operator1", "secret", "8001", string.Empty);
 
@@ -63,7 +47,7 @@ namespace RENRAREN.Tests
         public void BindToAnUnknownExtensionFailsWithTheTextLoginWindowMaps()
         {
             BindPhoneEventArgs bind = null;
-            _sink.BindEvent += (sender, e) => bind = (BindPhoneEventArgs)e;
+            Sink.BindEvent += (sender, e) => bind = (BindPhoneEventArgs)e;
 
             WrapBridgeService.BsBindPhoneNum("operator1", "secret", "9999", string.Empty);
 
@@ -76,7 +60,7 @@ namespace RENRAREN.Tests
         public void SettingAnExtensionsCallingRightIsReportedAndKept()
         {
             SetExtLimitEventArgs set = null;
-            _sink.SetExtLimitEvent += (sender, e) => set = (SetExtLimitEventArgs)e;
+            Sink.SetExtLimitEvent += (sender, e) => set = (SetExtLimitEventArgs)e;
 
             WrapBridgeService.BsSetExtLimit("8003", (int)CsExtLimit.ExtLimitNational);
 
@@ -100,7 +84,7 @@ namespace RENRAREN.Tests
         public void AllExtensionsParseIntoTheExchangesNumbers()
         {
             string exts = null;
-            _sink.QueryAllExtsEvent += (sender, e) => ((QueryAllExtsEventArgs)e).GetInfo(ref exts);
+            Sink.QueryAllExtsEvent += (sender, e) => ((QueryAllExtsEventArgs)e).GetInfo(ref exts);
 
             WrapBridgeService.BsQueryAllExtens();
 

@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using RENRAREN.Utilities;
+using Xunit;
+
+namespace RENRAREN.Tests
+{
+    // Utils.GetBatExtens reads the extensions through ExtMgr, whose icon field is a WPF control type: not run here.
+    public class UtilsTests
+    {
+        [Fact]
+        public void CsvExportReplacesTheFileWithHeaderAndRows()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "old data that must go");
+            try
+            {
+                Utils.ExportCsvFile(file, new[] { "分机", "姓名" }, new List<Array> { new[] { "801", "李娜" }, new[] { "802", "" } });
+
+                Assert.Equal("分机,姓名,\n801,李娜,\n802,,\n", File.ReadAllText(file, Encoding.Default));
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
+
+        [Fact]
+        public void LoginSendsThePasswordsUppercaseMd5()
+        {
+            Assert.Equal("E10ADC3949BA59ABBE56E057F20F883E", Utils.GetMd5Value("123456"));
+        }
+    }
+}
