@@ -128,8 +128,7 @@ internal static unsafe partial class PbxExchange
 
     internal static int ReBindPhone(string user, string password, string phone)
     {
-        string error = Ext(phone) == null ? NoExtension
-            : Passwords.TryGetValue(user, out string known) && known != password ? "User Login failed, Password Wrong" : string.Empty;
+        string error = Ext(phone) == null ? NoExtension : string.Empty;
         if (error.Length == 0)
         {
             Passwords[user] = password;
