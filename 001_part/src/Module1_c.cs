@@ -62,6 +62,8 @@ internal unsafe partial class Module1
     /// Results reach the application through the matching callback in Module1.cs, not through this
     /// return value.
     /// </summary>
+    [DllImport("bridgeService.dll", EntryPoint="?ConfMember@@$$FYAHPAUStdString@@0@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfMember(NativeBlock* PbxConfMemberInfo, NativeBlock* PbxConfMemberInfoResult, NativeBlock* PbxConfMemberInfoResultError);
 
@@ -69,33 +71,51 @@ internal unsafe partial class Module1
     /// The six block arguments are passed positionally. Their order must match the native export,
     /// because nothing checks the names across the boundary.
     /// </summary>
+    [DllImport("bridgeService.dll", EntryPoint="?SetConfGroup@@$$FYAHPAUStdString@@000000@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 SetConfGroup(NativeBlock* PbxConfGroupInfo, NativeBlock* PbxConfGroupInfoResult, NativeBlock* PbxConfGroupInfoResultError, NativeBlock* PbxConfGroupInfoResultErrorListError, NativeBlock* PbxConfGroupInfoResultErrorListError2, NativeBlock* PbxConfGroupInfoResultErrorListError3);
 
+    [DllImport("bridgeService.dll", EntryPoint="?QueryConfGroups@@$$FYAHPAUStdString@@@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 QueryConfGroups(NativeBlock* PbxConfGroupInfo);
 
+    [DllImport("bridgeService.dll", EntryPoint="?ConfTimeUpdate@@$$FYAHPAUStdString@@0@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfTimeUpdate(NativeBlock* PbxConfTimeUpdateInfo, NativeBlock* PbxConfTimeUpdateInfoError);
 
+    [DllImport("bridgeService.dll", EntryPoint="?ConfListen@@$$FYAHPAUStdString@@0@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfListen(NativeBlock* PbxConfListenInfo, NativeBlock* PbxConfListenInfoResultError);
 
+    [DllImport("bridgeService.dll", EntryPoint="?ConfSpeak@@$$FYAHPAUStdString@@0@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfSpeak(NativeBlock* PbxConfSpeakInfo, NativeBlock* PbxConfSpeakInfoResultError);
 
+    [DllImport("bridgeService.dll", EntryPoint="?ConfKick@@$$FYAHPAUStdString@@0@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfKick(NativeBlock* PbxConfKickInfo, NativeBlock* PbxConfKickInfoResultError);
 
+    [DllImport("bridgeService.dll", EntryPoint="?ConfInvite@@$$FYAHPAUStdString@@0@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ConfInvite(NativeBlock* PbxConfInviteInfo, NativeBlock* PbxConfInviteInfoResultError);
 
+    [DllImport("bridgeService.dll", EntryPoint="?EndConf@@$$FYAHPAUStdString@@@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 EndConf(NativeBlock* PbxConfMeetmeEndInfo);
 
     /// <summary>
     /// The outcome of this command arrives through ConveneConfCallback.
     /// </summary>
+    [DllImport("bridgeService.dll", EntryPoint="?CreateConf@@$$FYAHPAUStdString@@0@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 CreateConf(NativeBlock* PbxConfConveneConfInfo, NativeBlock* PbxConfConveneConfInfoResultError);
 
@@ -107,9 +127,13 @@ internal unsafe partial class Module1
     /// </summary>
     public static Int32 ExtenSpy(NativeBlock* PbxExtenSpyInfo, NativeBlock* PbxExtenSpyInfoResultError, NativeBlock* PbxExtenSpyInfoResultError2) => PbxExchange.ExtenSpy(Str(PbxExtenSpyInfo), Str(PbxExtenSpyInfoResultError), Str(PbxExtenSpyInfoResultError2));
 
+    [DllImport("bridgeService.dll", EntryPoint="?QueryExtenVoiceMsg@@$$FYAHPAUStdString@@@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 QueryExtenVoiceMsg(NativeBlock* PbxExten);
 
+    [DllImport("bridgeService.dll", EntryPoint="?QueryExtenStatus@@$$FYAHPAUStdString@@@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 QueryExtenStatus(NativeBlock* PbxExten);
 
@@ -178,6 +202,8 @@ internal unsafe partial class Module1
     /// </summary>
     public static Int32 CallOut(NativeBlock* PbxCallInfo, NativeBlock* PbxCallInfoResultError, NativeBlock* PbxCallInfoResultError2, NativeBlock* PbxCallInfoResultError3) => PbxExchange.CallOut(Str(PbxCallInfo), Str(PbxCallInfoResultError), Str(PbxCallInfoResultError2), Str(PbxCallInfoResultError3));
 
+    [DllImport("bridgeService.dll", EntryPoint="?ClearExtStatus@@$$FYAHPAUStdString@@@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 ClearExtStatus(NativeBlock* PbxExten);
 
@@ -268,6 +294,8 @@ internal unsafe partial class Module1
 
     public static Int32 SetGroupDnd(NativeBlock* PbxConfGroupInfo, Ext_Dnd_Status Dnd, NativeBlock* PbxConfGroupInfoDndError, NativeBlock* PbxConfGroupInfoDndError2) => PbxExchange.SetGroupDnd(Str(PbxConfGroupInfo), Dnd, Str(PbxConfGroupInfoDndError), Str(PbxConfGroupInfoDndError2));
 
+    [DllImport("bridgeService.dll", EntryPoint="?SetGroupLimit@@$$FYAHPAUStdString@@W4Tag_Limit@Bridge@RENRARENLib@@@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 SetGroupLimit(NativeBlock* PbxConfGroupInfo, Ext_Limit Limit);
 
@@ -279,6 +307,8 @@ internal unsafe partial class Module1
 
     public static Int32 SetGroupRelation(NativeBlock* PbxConfGroupInfo, NativeBlock* PbxConfGroupInfoResultError, Int32 OnOff, Int32 AssignExten, Int32 UpdateRecCall) => PbxExchange.SetGroupRelation(Str(PbxConfGroupInfo), Str(PbxConfGroupInfoResultError), OnOff, AssignExten, UpdateRecCall);
 
+    [DllImport("bridgeService.dll", EntryPoint="?SetExtProp@@$$FYAHPAUStdString@@W4Tag_Limit@Bridge@RENRARENLib@@00W4Tag_Ext_Dnd@34@0@Z", CallingConvention=CallingConvention.Cdecl, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern Int32 SetExtProp(NativeBlock* PbxExtenInfo, Ext_Limit Limit, NativeBlock* Welcome, Ext_Dnd_Status Dnd, NativeBlock* WelcomeResultError);
 

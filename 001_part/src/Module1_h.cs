@@ -36,6 +36,8 @@ internal unsafe partial class Module1
     /// ThisCall destructor for the event object passed to InitService. After this call the pointer
     /// must not reach native code again.
     /// </summary>
+    [DllImport("bridgeService.dll", EntryPoint="??1RENRARENLib@@$$FQAE@XZ", CallingConvention=CallingConvention.ThisCall, SetLastError=true)]
+    [MethodImpl(MethodImplOptions.Unmanaged)]
     [SuppressUnmanagedCodeSecurity]
     public static extern CPbxServiceEvent* DestroyServiceEvent(CPbxServiceEvent* CPbxServiceEvent_Param);
 }
