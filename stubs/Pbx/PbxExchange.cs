@@ -472,11 +472,12 @@ internal static unsafe partial class PbxExchange
 
     #region queues and tones
 
-    // The queue the extension's group forms, and every queue as "name,number&".
+    // The queue the extension's group forms, and every queue as "name,number&", its own first
+    // (the main window and the message screen take the first name as the operator's queue).
     internal static int QueryQueue(string exten)
     {
         Exten e = Ext(exten);
-        string queues = string.Concat(Groups.Where(g => g.Name != DefaultGroup).Select(g => g.Name + "," + g.Queue + "&"));
+        string queues = string.Concat(Groups.Where(g => g.Name != DefaultGroup).OrderBy(g => g.Name != e?.Group).Select(g => g.Name + "," + g.Queue + "&"));
         Answer<QueueInfo>(Module1.QueryQueueCallback, 0, e == null || e.Group == DefaultGroup ? string.Empty : FindGroup(e.Group).Queue, 28, queues, 84, true);
         return 0;
     }

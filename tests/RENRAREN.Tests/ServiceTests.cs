@@ -48,6 +48,13 @@ namespace RENRAREN.Tests
         }
 
         [Fact]
+        public void QueueQueryPutsTheExtensionsOwnQueueFirst()
+        {
+            var answer = Raised("QueryQueueEvent", () => WrapBridgeService.BsQueryQueue("8004"));
+            Assert.StartsWith("Sales," + answer[0] + "&", (string)answer[1]);
+        }
+
+        [Fact]
         public void PasswordChangeIsReported()
         {
             Assert.Equal(new object[] { Op, "pw", "pw2", "", true },
