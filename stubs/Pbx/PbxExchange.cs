@@ -437,13 +437,25 @@ internal static unsafe partial class PbxExchange
         return 0;
     }
 
+    // The members go back to the Default group; unless keepExtenInfo is 0 (the screen's "keep"
+    // box ticked) their settings are cleared as the main window clears them.
     internal static int DeleteGroup(string group, int keepExtenInfo)
     {
         Group g = FindGroup(group);
         bool ok = g != null && group != DefaultGroup;
         if (ok)
         {
-            Members(group).ForEach(e => e.Group = DefaultGroup);
+            foreach (Exten e in Members(group))
+            {
+                e.Group = DefaultGroup;
+                if (keepExtenInfo != 0)
+                {
+                    e.Name = e.Alarm = string.Empty;
+                    e.Limit = (int)CsExtLimit.ExtLimitPbx;
+                    e.Dnd = (int)CsExtDndStatus.ExtDndCancel;
+                    e.NewMsg = e.OldMsg = 0;
+                }
+            }
             Groups.Remove(g);
             Log(group, "group_del", group + "," + keepExtenInfo);
         }

@@ -43,6 +43,8 @@ namespace RENRAREN.Tests
             Assert.Equal(new object[] { "Night2", 1, Op, "", true },
                 Raised("DeleteGroupEvent", () => WrapBridgeService.BsDeleteGroup("Night2", 1)));
             Assert.Equal("", Members("Night2"));
+            var left = Raised("QueryExtenInfoEvent", () => WrapBridgeService.BsQueryExtenInfo("8005"));
+            Assert.Equal(new object[] { "", CsExtLimit.ExtLimitPbx }, new[] { left[2], left[6] });
             Assert.Contains("8005", Members("Default").Split(','));
         }
     }
