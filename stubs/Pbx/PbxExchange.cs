@@ -81,6 +81,11 @@ internal static unsafe partial class PbxExchange
             : Extens.Where(e => string.CompareOrdinal(e.Num, ends[0]) >= 0 && string.CompareOrdinal(e.Num, ends[1]) <= 0).ToList();
     }
 
+    // The extensions a range reached, as the comma list the main window's handlers walk; the
+    // request's own text when it reached none.
+    private static string Reached(List<Exten> extens, string asked) =>
+        extens.Count > 0 ? string.Join(",", extens.Select(e => e.Num)) : asked;
+
     private static List<Exten> List(string exts) => Extens.Where(e => exts.Split(',').Contains(e.Num)).ToList();
 
     private static string Error(bool ok) => ok ? string.Empty : NoExtension;
@@ -241,7 +246,7 @@ internal static unsafe partial class PbxExchange
         return 0;
     }
 
-    // One extension, or "a,b" for the extensions from a to b.
+    // One extension, or "a,b" for the extensions from a to b; the answer names those reached.
     internal static int SetExtDndStatus(string exten, Ext_Dnd_Status dnd, string start, string end)
     {
         List<Exten> extens = Range(exten);
@@ -252,11 +257,11 @@ internal static unsafe partial class PbxExchange
             e.DndEnd = end;
             Log(e.Num, "exten_DND", (int)dnd == (int)CsExtDndStatus.ExtDndSet ? "set," + start + "," + end : "cancel");
         }
-        Answer<SetExtDndInfo>(Module1.SetExtDndStatusCallback, 0, exten, 28, dnd, 32, start, 60, end, 88, _user, 116, Error(extens.Count > 0), 144, extens.Count > 0);
+        Answer<SetExtDndInfo>(Module1.SetExtDndStatusCallback, 0, Reached(extens, exten), 28, dnd, 32, start, 60, end, 88, _user, 116, Error(extens.Count > 0), 144, extens.Count > 0);
         return 0;
     }
 
-    // One extension, or "a,b" for the extensions from a to b.
+    // One extension, or "a,b" for the extensions from a to b; the answer names those reached.
     internal static int SetExtAlarmClock(string exten, string alarm)
     {
         List<Exten> extens = Range(exten);
@@ -265,7 +270,7 @@ internal static unsafe partial class PbxExchange
             e.Alarm = alarm;
             Log(e.Num, "exten_clock", Clock(alarm));
         }
-        Answer<ExtAlarmInfo>(Module1.SetExtAlarmCallback, 0, exten, 28, alarm, 56, _user, 84, Error(extens.Count > 0), 112, extens.Count > 0);
+        Answer<ExtAlarmInfo>(Module1.SetExtAlarmCallback, 0, Reached(extens, exten), 28, alarm, 56, _user, 84, Error(extens.Count > 0), 112, extens.Count > 0);
         return 0;
     }
 

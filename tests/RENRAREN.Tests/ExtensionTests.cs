@@ -47,8 +47,8 @@ namespace RENRAREN.Tests
         public void DndIsSetForARangeCancelledAndQueried()
         {
             const string start = "2026-12-14 22:00:00", end = "2026-12-15 07:00:00";
-            Assert.Equal(new object[] { "8004,8005", CsExtDndStatus.ExtDndSet, start, end, Op, "", true },
-                Raised("SetDndStatusEvent", () => WrapBridgeService.BsSetExtDndStatus("8004,8005", (int)CsExtDndStatus.ExtDndSet, start, end)));
+            Assert.Equal(new object[] { "8002,8003,8004", CsExtDndStatus.ExtDndSet, start, end, Op, "", true },
+                Raised("SetDndStatusEvent", () => WrapBridgeService.BsSetExtDndStatus("8002,8004", (int)CsExtDndStatus.ExtDndSet, start, end)));
             Assert.Equal(new object[] { "8005", CsExtDndStatus.ExtDndCancel, "", "", Op, "", true },
                 Raised("SetDndStatusEvent", () => WrapBridgeService.BsSetExtDndStatus("8005", (int)CsExtDndStatus.ExtDndCancel, "", "")));
 
@@ -60,8 +60,8 @@ namespace RENRAREN.Tests
         public void AlarmsAreSetForARangeCancelledAndQueried()
         {
             const string alarm = "07:00*0*5*3*ring*2&";
-            Assert.Equal(new object[] { "8001,8002", alarm, Op, "", true },
-                Raised("SetExtAlarmEvent", () => WrapBridgeService.BsSetExtAlarmClock("8001,8002", alarm)));
+            Assert.Equal(new object[] { "8001,8002,8003", alarm, Op, "", true },
+                Raised("SetExtAlarmEvent", () => WrapBridgeService.BsSetExtAlarmClock("8001,8003", alarm)));
             Assert.Equal(new object[] { "8001", "", Op, "", true },
                 Raised("SetExtAlarmEvent", () => WrapBridgeService.BsSetExtAlarmClock("8001", "")));
 
