@@ -364,7 +364,9 @@ namespace RENRAREN.Modules.BusinessManage
                     continue;
                 }
 
-                result.Split(',');
+                var fields = result.Split(',');
+                _queueNameSource.Add(fields[0]);
+                _queueNumSource.Add(fields[1]);
             }
         }
 
