@@ -433,6 +433,8 @@ namespace RENRAREN
 
         private void UpdateUiGrade()
         {
+            // The first bind runs right after Show, before WindowLoaded has read the edition.
+            _currentVersion = CommonMgr.GetInstance().GetCurrentVersion();
             // The mode menu shows only for edition -1.
             MenuFormMode.Visibility = _currentVersion == -1 ? Visibility.Visible : Visibility.Collapsed;
 
