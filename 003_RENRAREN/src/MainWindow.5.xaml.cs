@@ -888,8 +888,6 @@ namespace RENRAREN
                 LblDisplayExtCount.Content = WPanelPanelDisplay.Children.Count;
 
                 this.QuickKey();
-                // Next in the load chain: the groups, whose replies query their members.
-                WrapBridgeService.BsQueryGroupInfo(string.Empty);
                 _initTimer.Start();
             }
             catch (Exception e)
