@@ -716,7 +716,9 @@ namespace RENRAREN
                 forMenuItems[0] = new FormsMenuItem(StrOpenMain) {Enabled = false};
                 forMenuItems[0].Click += MainOpenClick;
                 forMenuItems[1] = new FormsMenuItem("备用") {Enabled = false};
+                forMenuItems[1].Click += NightserviceClick;
                 forMenuItems[2] = new FormsMenuItem("备用") {Enabled = false, Name = "PalletService"};
+                forMenuItems[2].Click += ServiceClick;
                 forMenuItems[3] = new FormsMenuItem(StrExit) {Enabled = false};
                 forMenuItems[3].Click += ExitClick;
                 cNotifyIcon.ContextMenu = new FormsContextMenu(forMenuItems);
