@@ -51,6 +51,8 @@ namespace RENRAREN.Modules.BusinessManage
             _queueNameSource = new StringCollections();
             _queueNumSource = new StringCollections();
             CmbQueue.ItemsSource = _queueNameSource;
+            CmbPhone.ItemsSource = MgrHelp.GetInstance().GetAllExts();
+            CmbPhone.SelectedIndex = 0;
 
             _bindPhone = CommonMgr.GetInstance().GetBindPhone();
             // This is paired with SetNightServiceWinShow(false) in WindowClosing, so the
