@@ -221,10 +221,14 @@ namespace RENRAREN.Modules.BusinessManage
             RbtnQuerySingle.IsChecked = false;
             RbtnQueryGroup.IsChecked = false;
             CmbQueryStatus.IsEnabled = true;
+            CmbQueryBatBegin.IsEnabled = true;
+            CmbQueryBatEnd.IsEnabled = true;
         }
 
         private void RbtnQueryBatUnchecked(object sender, RoutedEventArgs e)
         {
+            CmbQueryBatBegin.IsEnabled = false;
+            CmbQueryBatEnd.IsEnabled = false;
             BtnSetApply.IsEnabled = false;
             CmbQueryStatus.IsEnabled = true;
         }
