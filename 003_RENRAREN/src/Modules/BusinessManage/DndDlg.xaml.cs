@@ -608,6 +608,7 @@ namespace RENRAREN.Modules.BusinessManage
                 }
 
                 RbtnSetSingle.IsChecked = true;
+                CmbSetSingle.SelectedItem = info.PhoneNum;
                 // A zero, epoch or empty start means there is no time limit. The form then shows
                 // the time range disabled, prefilled from now to twelve hours ahead.
                 if (info.StrStart != "1970-01-01 00:00:00" &&
