@@ -13,7 +13,7 @@ namespace RENRAREN.Utilities
         AlarmClock,           //闹钟
         Normal,               //UI显示控制
         LoadComplete,         //系统初始化
-        CallLog,              //通话记录
+        CallLog = 0,          //通话记录（同CallIn，来电行带可点的号码）
     }
 
     /// <summary>
