@@ -20,7 +20,14 @@ namespace RENRAREN.UserControls
             base.OnInitialized(e);
             MaxYear = _maxYear;
             MinYear = _minYear;
+            string setDate = Text;
             Text = DateTime.Now.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture);
+            // A date set before the control was added to a panel stays: written again, it is read
+            // into DateBox's fields, which base.OnInitialized has just set to today.
+            if (setDate.Length > 0)
+            {
+                Text = setDate;
+            }
         }
 
         /// <summary>
