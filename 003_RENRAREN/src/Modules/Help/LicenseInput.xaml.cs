@@ -81,6 +81,18 @@ namespace RENRAREN.Modules.Help
             Close();
         }
 
+        /// <summary>
+        /// Closed at start any other way (Alt+F4) before a licence is stored, the program ends as
+        /// on Cancel.
+        /// </summary>
+        private void WindowClosed(object sender, System.EventArgs e)
+        {
+            if (_mode == 0 && RegMgr.GetInstance().GetVersionLicense().Length == 0)
+            {
+                Application.Current.Shutdown();
+            }
+        }
+
         private void CloseIconClick(object sender, MouseButtonEventArgs e)
         {
             BtnCancelClick(sender, e);
