@@ -93,7 +93,7 @@ namespace RENRAREN.Tests
             Assert.Equal(1, alarms.RemoveInfo("802"));
             alarms.InsertInfo(1, row);
             Assert.Equal(new[] { "801", "802", "803" }, alarms.Select(a => a.PhoneNum));
-            Assert.Equal(2, alarms.RemoveInfo("none"));
+            Assert.Equal(-1, alarms.RemoveInfo("none"));
 
             var groups = new GroupSearchListSource();
             groups.AddToGroupSearchList("1", "A", "", "", "", true, true);

@@ -70,8 +70,7 @@ namespace RENRAREN.Utilities
         public int RemoveInfo(string strPhone)
         {
             // Returns the zero-based position of the removed row. For example, a match on the
-            // third row returns 2. With no match it returns Count - 1, which is -1 on an empty
-            // list.
+            // third row returns 2. With no match it returns -1.
             int result = -1;
             foreach (var item in Items)
             {
@@ -84,7 +83,7 @@ namespace RENRAREN.Utilities
                     return result;
                 }
             }
-            return result;
+            return -1;
         }
         //在指定位置插入记录
         public void InsertInfo(int index,AlarmClockStatusInfo info)

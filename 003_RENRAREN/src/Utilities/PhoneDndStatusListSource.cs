@@ -86,7 +86,7 @@ namespace RENRAREN.Utilities
         public int RemoveInfo(string strPhone)
         {
             // Uses the same position rule as the alarm list: a match returns its index, and no
-            // match returns Count - 1.
+            // match returns -1.
             int result = -1;
             foreach (var item in Items)
             {
@@ -97,7 +97,7 @@ namespace RENRAREN.Utilities
                     return result;
                 }
             }
-            return result;
+            return -1;
         }
         //在指定位置插入记录
         public void InsertInfo(int index, PhoneDndStatusInfo info)
