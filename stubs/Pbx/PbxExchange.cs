@@ -1,13 +1,16 @@
 // Stands in for the telephone exchange and its client library (the native half of
 // bridgeService.dll). No network: the address connected to is ignored. The exchange's state is
-// kept in memory, seeded from extensions.txt beside the program (number,name,group per line).
-// Each request answers at once through the callback Module1 declares for it, with the request's
-// own values, and changes the state; each query answers from the state, in the text the screens
-// read. Any bind to an extension in the table succeeds (a sign-in stand-in).
+// kept in memory, seeded from extensions.txt (number,name,group per line) and operators.txt (the
+// operator accounts) beside the program. Each request changes the state and is answered through
+// the callback Module1 declares for it, with the request's own values, after it has returned and
+// from the exchange's own thread; each query answers from the state, keeping the rows that match
+// its filters, in the text the screens read. Any bind to an extension in the table succeeds (a
+// sign-in stand-in); the first one starts the exchange's own events from events.txt.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using RENRAREN.Utilities;
 using StandardTypes;
 
@@ -15,6 +18,8 @@ internal static unsafe partial class PbxExchange
 {
     private const string NoExtension = "Extension is not find in db";
     private const string DefaultGroup = "Default";
+    // How a wake-up result log row tells a success (AlarmClockDlg looks for it).
+    private const string ClockSuccess = "clocksucc";
     // Every right ParseUserRights reads, allowed.
     private const string AllRights = "1111111111111111";
 
@@ -43,6 +48,7 @@ internal static unsafe partial class PbxExchange
     private static readonly List<string> AlarmResults = new List<string>();
     private static string _user = string.Empty;
     private static int _queues;
+    private static bool _bound;
 
     static PbxExchange()
     {
@@ -55,6 +61,9 @@ internal static unsafe partial class PbxExchange
             }
             Extens.Add(new Exten { Num = fields[0].Trim(), Name = fields[1].Trim(), Group = GroupOf(fields[2].Trim()).Name });
         }
+        Operators.AddRange(File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "operators.txt"))
+            .Select(line => line.Trim()).Where(line => line.Length > 0 && !line.StartsWith("#")));
+        new Thread(Serve) { IsBackground = true }.Start();
     }
 
     private static Exten Ext(string num) => Extens.FirstOrDefault(e => e.Num == num);
@@ -90,6 +99,22 @@ internal static unsafe partial class PbxExchange
 
     private static string Error(bool ok) => ok ? string.Empty : NoExtension;
 
+    // Back to the Default group with no name, alarm, messages or do-not-disturb and the lowest
+    // calling right, as the main window clears an extension.
+    private static void Clear(Exten e)
+    {
+        e.Group = DefaultGroup;
+        e.Name = e.Alarm = string.Empty;
+        e.Limit = (int)CsExtLimit.ExtLimitPbx;
+        e.Dnd = (int)CsExtDndStatus.ExtDndCancel;
+        e.NewMsg = e.OldMsg = 0;
+    }
+
+    // A row's time within a query's range; a bound without its date (the screens send
+    // " 00:00:00" for a blank date) leaves that side open.
+    private static bool InTime(string time, string start, string end) =>
+        (start.Trim().Length < 10 || string.CompareOrdinal(time, start) >= 0) && (end.Trim().Length < 10 || string.CompareOrdinal(time, end) <= 0);
+
     // A row of the operation log, as Parser.ParseSetHistory reads it.
     private static void Log(string target, string type, string content) =>
         OperationLog.Add(string.Join("*", _user, DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), string.Empty, target, type + ":" + content));
@@ -107,31 +132,29 @@ internal static unsafe partial class PbxExchange
         return 0;
     }
 
-    internal static int ConnectPbxSocket(string address)
+    internal static int ConnectPbxSocket(string address) => Post(() =>
     {
         if (_registered)
         {
             Module1.ConnectPbxSocketCallback(_sink, true);
         }
-        return 0;
-    }
+    });
 
     internal static int DisConnectPbxSocket() => 0;
 
     internal static int ConfigApp() => 0;
 
-    internal static int HeartBeat(string user, string phone)
+    internal static int HeartBeat(string user, string phone) => Post(() =>
     {
         if (_registered)
         {
             Module1.HeartBeatCallback(_sink, true);
         }
-        return 0;
-    }
+    });
 
     internal static int BindPhoneNum(string user, string password, string phone, string address) => ReBindPhone(user, password, phone);
 
-    internal static int ReBindPhone(string user, string password, string phone)
+    internal static int ReBindPhone(string user, string password, string phone) => Post(() =>
     {
         string error = Ext(phone) == null ? NoExtension : string.Empty;
         if (error.Length == 0)
@@ -143,20 +166,23 @@ internal static unsafe partial class PbxExchange
                 Operators.Add(user);
             }
             Log(phone, "Otscstatus", user + "," + phone + ",login");
+            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "events.txt");
+            if (!_bound && File.Exists(script))
+            {
+                new Thread(() => PlayScript(File.ReadAllLines(script))) { IsBackground = true }.Start();
+            }
+            _bound = true;
         }
         Answer<BindInfo>(Module1.BindPhoneCallback, 0, user, 28, phone, 56, error.Length == 0 ? AllRights : string.Empty, 140, error, 168, error.Length == 0);
-        return 0;
-    }
+    });
 
-    internal static int Logout(string user)
+    internal static int Logout(string user) => Post(() =>
     {
-        Operators.Remove(user);
         Log(string.Empty, "Otscstatus", user + ",,logout");
         Answer<LogoutInfo>(Module1.UserLogoutCallback, 0, user, 28, true);
-        return 0;
-    }
+    });
 
-    internal static int ChangePassword(string user, string oldPassword, string newPassword)
+    internal static int ChangePassword(string user, string oldPassword, string newPassword) => Post(() =>
     {
         bool ok = !Passwords.TryGetValue(user, out string known) || known == oldPassword;
         if (ok)
@@ -164,37 +190,33 @@ internal static unsafe partial class PbxExchange
             Passwords[user] = newPassword;
         }
         Answer<ChangePswInfo>(Module1.ChangePasswordCallback, 0, ok, 4, user, 32, oldPassword, 60, newPassword, 88, ok ? string.Empty : "User Login failed, Password Wrong");
-        return 0;
-    }
+    });
 
     internal static int PauseService(string phone) => Service(phone, true);
 
     internal static int ResumeService(string phone) => Service(phone, false);
 
-    private static int Service(string phone, bool pause)
+    private static int Service(string phone, bool pause) => Post(() =>
     {
         Log(phone, "Otscstatus", _user + "," + phone + (pause ? ",pause" : ",backseat"));
         Answer<ServiceInfo>(Module1.PauseServiceCallback, 0, phone, 56, true, 57, pause);
-        return 0;
-    }
+    });
 
-    internal static int QueryOperators()
+    internal static int QueryOperators() => Post(() =>
     {
         Answer<OperatorInfo>(Module1.QueryOperatorsCallback, 0, string.Join(",", Operators), 56, true);
-        return 0;
-    }
+    });
 
-    internal static int SyncMsg(string exten, int syncScope, string syncUser, int operateType, string msgType, string message)
+    internal static int SyncMsg(string exten, int syncScope, string syncUser, int operateType, string msgType, string message) => Post(() =>
     {
         Answer<SyncMsgInfo>(Module1.SetSyncMsgCallback, 0, exten, 28, operateType, 32, msgType, 60, message, 88, _user, 116, true);
-        return 0;
-    }
+    });
 
     #endregion
 
     #region extensions
 
-    internal static int QueryAllExtens()
+    internal static int QueryAllExtens() => Post(() =>
     {
         if (_registered)
         {
@@ -203,11 +225,10 @@ internal static unsafe partial class PbxExchange
             Module1.QueryAllExtensCallback(_sink, &block);
             Module1.ReleaseString(&block);
         }
-        return 0;
-    }
+    });
 
     // An empty number asks for every extension, one reply each.
-    internal static int QueryExtenInfo(string exten)
+    internal static int QueryExtenInfo(string exten) => Post(() =>
     {
         foreach (Exten e in exten.Length == 0 ? Extens : Range(exten))
         {
@@ -218,11 +239,10 @@ internal static unsafe partial class PbxExchange
         {
             Answer<ExtenInfo>(Module1.QueryExtenInfoCallback, 0, exten, 212, false);
         }
-        return 0;
-    }
+    });
 
     // One extension, or the list "a,b,c" the batch screen sends.
-    internal static int SetExtLimit(string exten, Ext_Limit limit)
+    internal static int SetExtLimit(string exten, Ext_Limit limit) => Post(() =>
     {
         List<Exten> extens = List(exten);
         foreach (Exten e in extens)
@@ -231,10 +251,9 @@ internal static unsafe partial class PbxExchange
             Log(e.Num, "exten_permission", ((int)limit).ToString());
         }
         Answer<SetExtLimitInfo>(Module1.SetExtLimitCallback, 0, exten, 28, limit, 32, _user, 60, Error(extens.Count > 0), 88, extens.Count > 0);
-        return 0;
-    }
+    });
 
-    internal static int SetExtName(string exten, string name)
+    internal static int SetExtName(string exten, string name) => Post(() =>
     {
         Exten e = Ext(exten);
         if (e != null)
@@ -243,11 +262,10 @@ internal static unsafe partial class PbxExchange
             Log(exten, "exten_name", name);
         }
         Answer<ExtenNameInfo>(Module1.ExtenNameCallback, 0, exten, 28, name, 56, _user, 84, Error(e != null), 112, e != null);
-        return 0;
-    }
+    });
 
     // One extension, or "a,b" for the extensions from a to b; the answer names those reached.
-    internal static int SetExtDndStatus(string exten, Ext_Dnd_Status dnd, string start, string end)
+    internal static int SetExtDndStatus(string exten, Ext_Dnd_Status dnd, string start, string end) => Post(() =>
     {
         List<Exten> extens = Range(exten);
         foreach (Exten e in extens)
@@ -258,11 +276,10 @@ internal static unsafe partial class PbxExchange
             Log(e.Num, "exten_DND", (int)dnd == (int)CsExtDndStatus.ExtDndSet ? "set," + start + "," + end : "cancel");
         }
         Answer<SetExtDndInfo>(Module1.SetExtDndStatusCallback, 0, Reached(extens, exten), 28, dnd, 32, start, 60, end, 88, _user, 116, Error(extens.Count > 0), 144, extens.Count > 0);
-        return 0;
-    }
+    });
 
     // One extension, or "a,b" for the extensions from a to b; the answer names those reached.
-    internal static int SetExtAlarmClock(string exten, string alarm)
+    internal static int SetExtAlarmClock(string exten, string alarm) => Post(() =>
     {
         List<Exten> extens = Range(exten);
         foreach (Exten e in extens)
@@ -271,17 +288,15 @@ internal static unsafe partial class PbxExchange
             Log(e.Num, "exten_clock", Clock(alarm));
         }
         Answer<ExtAlarmInfo>(Module1.SetExtAlarmCallback, 0, Reached(extens, exten), 28, alarm, 56, _user, 84, Error(extens.Count > 0), 112, extens.Count > 0);
-        return 0;
-    }
+    });
 
-    internal static int SetNightService(string exten, Ext_Use use)
+    internal static int SetNightService(string exten, Ext_Use use) => Post(() =>
     {
         Log(exten, "Otscstatus", _user + "," + exten + ((int)use == (int)CsExtUse.ExtUseYes ? ",enablenightserver" : ",disablenightserver"));
         Answer<SetNightServiceInfo>(Module1.SetNightServiceCallback, 0, exten, 28, use, 60, true);
-        return 0;
-    }
+    });
 
-    internal static int SetNightTransfer(string exten, Ext_Night_Transfer_Type type, string transferTo)
+    internal static int SetNightTransfer(string exten, Ext_Night_Transfer_Type type, string transferTo) => Post(() =>
     {
         Exten e = Ext(exten);
         if (e != null)
@@ -291,30 +306,28 @@ internal static unsafe partial class PbxExchange
             Log(exten, "night_exten_set", FindGroup(e.Group).Queue + "," + ((int)type == (int)CsExtNightTransferType.ExtNightTransferQueue ? "1," : "0,") + transferTo);
         }
         Answer<SetNightExtenInfo>(Module1.SetNightTransferCallback, 0, exten, 28, type, 32, transferTo, 60, _user, 88, Error(e != null), 116, e != null);
-        return 0;
-    }
+    });
 
-    internal static int QueryNightExten(string exten)
+    internal static int QueryNightExten(string exten) => Post(() =>
     {
         Exten e = Ext(exten);
         Answer<SetNightExtenInfo>(Module1.GetNightTransferCallback, 0, exten, 28, e?.NightType ?? 0, 32, e?.NightTo, 88, Error(e != null), 116, e != null);
-        return 0;
-    }
+    });
 
-    // Status 0 lists all, 1 those without do-not-disturb, 2 those with it; the rows are
-    // "extension*group*status*start*end".
-    internal static int QueryExtenDND(int queryObject, string inquiry, int status, int pageCount, int pageNo) =>
+    // Status 0 lists all, 1 those without do-not-disturb, 2 those with it (not for one extension,
+    // whose status box the screen disables); the rows are "extension*group*status*start*end".
+    internal static int QueryExtenDND(int queryObject, string inquiry, int status, int pageCount, int pageNo) => Post(() =>
         Page(Module1.QueryExtenDndCallback, Queried(queryObject, inquiry)
-            .Where(e => status == 0 || (e.Dnd == (int)CsExtDndStatus.ExtDndSet) == (status == 2))
-            .Select(e => string.Join("*", e.Num, e.Group, e.Dnd, e.DndStart, e.DndEnd)).ToList(), pageCount, pageNo);
+            .Where(e => status == 0 || queryObject == 1 || (e.Dnd == (int)CsExtDndStatus.ExtDndSet) == (status == 2))
+            .Select(e => string.Join("*", e.Num, e.Group, e.Dnd, e.DndStart, e.DndEnd)).ToList(), pageCount, pageNo));
 
     // Status 0 lists all, 1 those with alarms, 2 those without; the rows are
     // "extension,group*alarm*alarm..." with each alarm's fields comma-separated.
-    internal static int QueryExtenClock(int queryObject, string inquiry, int status, int pageCount, int pageNo) =>
+    internal static int QueryExtenClock(int queryObject, string inquiry, int status, int pageCount, int pageNo) => Post(() =>
         Page(Module1.QueryExtenClockCallback, Queried(queryObject, inquiry)
             .Where(e => status == 0 || (e.Alarm.Trim('&').Length > 0) == (status == 1))
             .Select(e => e.Num + "," + e.Group + string.Concat(e.Alarm.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries).Select(a => "*" + a.Replace('*', ',')))).ToList(),
-            pageCount, pageNo);
+            pageCount, pageNo));
 
     // Query object 0 is every extension, 1 one extension, 2 the range "a,b", 3 one group.
     private static List<Exten> Queried(int queryObject, string inquiry) =>
@@ -325,30 +338,27 @@ internal static unsafe partial class PbxExchange
     #region groups
 
     // An empty name asks for every group, one reply each, carrying the number of groups.
-    internal static int QueryGroupInfo(string group)
+    internal static int QueryGroupInfo(string group) => Post(() =>
     {
         foreach (Group g in Groups.Where(g => group.Length == 0 || g.Name == group).ToList())
         {
             Answer<GroupInfo>(Module1.QueryGroupInfoCallback, 0, g.Name, 28, g.Limit, 32, g.Dnd, 36, g.DndStart, 64, g.DndEnd,
                 92, g.AllowOut, 96, g.AllowMemberCall, 100, Groups.Count, 104, true);
         }
-        return 0;
-    }
+    });
 
-    internal static int QueryGroupExten(string group)
+    internal static int QueryGroupExten(string group) => Post(() =>
     {
         Answer<GroupExtenInfo>(Module1.QueryGroupExtenCallback, 0, group, 68, string.Concat(Members(group).Select(e => e.Num + "&")), 96, FindGroup(group) != null);
-        return 0;
-    }
+    });
 
-    internal static int QueryGroupRelevance(string group)
+    internal static int QueryGroupRelevance(string group) => Post(() =>
     {
         Group g = FindGroup(group);
         Answer<GroupRelevanceInfo>(Module1.QueryGroupRelevanceCallback, 0, group, 28, g?.Relevance, 56, g != null);
-        return 0;
-    }
+    });
 
-    internal static int CreateGroup(string group, Ext_Limit limit, Ext_Dnd_Status dnd, int allowOut, int allowMemberCall)
+    internal static int CreateGroup(string group, Ext_Limit limit, Ext_Dnd_Status dnd, int allowOut, int allowMemberCall) => Post(() =>
     {
         bool ok = FindGroup(group) == null;
         if (ok)
@@ -358,11 +368,10 @@ internal static unsafe partial class PbxExchange
         }
         Answer<CreateGroupInfo>(Module1.CreateGroupCallback, 0, group, 28, dnd, 32, limit, 36, allowOut, 40, allowMemberCall,
             44, _user, 72, ok ? string.Empty : "group exists", 100, ok);
-        return 0;
-    }
+    });
 
     // keepLimit 0 keeps the members' own calling rights; otherwise they take the group's.
-    internal static int SetGroupProp(string oldGroup, string newGroup, int keepLimit, Ext_Limit limit, Ext_Dnd_Status dnd, string start, string end, int allowOut, int allowMemberCall)
+    internal static int SetGroupProp(string oldGroup, string newGroup, int keepLimit, Ext_Limit limit, Ext_Dnd_Status dnd, string start, string end, int allowOut, int allowMemberCall) => Post(() =>
     {
         Group g = FindGroup(oldGroup);
         if (g != null)
@@ -383,10 +392,9 @@ internal static unsafe partial class PbxExchange
         }
         Answer<SetGroupPropInfo>(Module1.SetGroupPropCallback, 0, oldGroup, 28, newGroup, 56, keepLimit.ToString(), 84, dnd, 88, start, 116, end,
             144, limit, 148, allowOut, 152, allowMemberCall, 156, _user, 184, g == null ? "group not exist" : string.Empty, 212, g != null);
-        return 0;
-    }
+    });
 
-    internal static int SetGroupDnd(string group, Ext_Dnd_Status dnd, string start, string end)
+    internal static int SetGroupDnd(string group, Ext_Dnd_Status dnd, string start, string end) => Post(() =>
     {
         Group g = FindGroup(group);
         if (g != null)
@@ -399,10 +407,9 @@ internal static unsafe partial class PbxExchange
         }
         Answer<SetGroupPropInfo>(Module1.SetGroupDndCallback, 0, group, 84, dnd, 88, start, 116, end, 156, _user,
             184, g == null ? "group not exist" : string.Empty, 212, g != null);
-        return 0;
-    }
+    });
 
-    internal static int SetGroupAlarmClock(string group, string alarm)
+    internal static int SetGroupAlarmClock(string group, string alarm) => Post(() =>
     {
         Group g = FindGroup(group);
         if (g != null)
@@ -411,11 +418,10 @@ internal static unsafe partial class PbxExchange
             Log(group, "group_clock", Clock(alarm));
         }
         Answer<GroupAlarmInfo>(Module1.SetGroupAlarmCallback, 0, group, 28, alarm, 56, _user, 84, g == null ? "group not exist" : string.Empty, 112, g != null);
-        return 0;
-    }
+    });
 
     // syncLimit 0 keeps the extensions' own calling rights; otherwise they take limit.
-    internal static int JoinGroup(string group, string extens, Ext_Limit limit, int syncLimit)
+    internal static int JoinGroup(string group, string extens, Ext_Limit limit, int syncLimit) => Post(() =>
     {
         bool ok = FindGroup(group) != null;
         foreach (Exten e in ok ? List(extens) : new List<Exten>())
@@ -426,11 +432,10 @@ internal static unsafe partial class PbxExchange
         }
         Answer<JoinGroupInfo>(Module1.JoinGroupCallback, 0, group, 28, extens, 56, limit, 60, _user, 88, syncLimit.ToString(), 116, ok,
             120, ok ? string.Empty : "group not exist");
-        return 0;
-    }
+    });
 
     // The extensions go back to the Default group, taking joinLimit unless syncLimit is 0.
-    internal static int QuitGroup(string extens, string group, int syncLimit, int joinLimit)
+    internal static int QuitGroup(string extens, string group, int syncLimit, int joinLimit) => Post(() =>
     {
         foreach (Exten e in List(extens).Where(e => e.Group == group))
         {
@@ -439,12 +444,11 @@ internal static unsafe partial class PbxExchange
             Log(e.Num, "quitgroup", group + "," + syncLimit);
         }
         Answer<QuitGroupInfo>(Module1.QuitGroupCallback, 0, extens, 28, group, 56, DefaultGroup, 84, joinLimit, 88, _user, 116, syncLimit.ToString(), 172, true);
-        return 0;
-    }
+    });
 
     // The members go back to the Default group; unless keepExtenInfo is 0 (the screen's "keep"
     // box ticked) their settings are cleared as the main window clears them.
-    internal static int DeleteGroup(string group, int keepExtenInfo)
+    internal static int DeleteGroup(string group, int keepExtenInfo) => Post(() =>
     {
         Group g = FindGroup(group);
         bool ok = g != null && group != DefaultGroup;
@@ -455,21 +459,17 @@ internal static unsafe partial class PbxExchange
                 e.Group = DefaultGroup;
                 if (keepExtenInfo != 0)
                 {
-                    e.Name = e.Alarm = string.Empty;
-                    e.Limit = (int)CsExtLimit.ExtLimitPbx;
-                    e.Dnd = (int)CsExtDndStatus.ExtDndCancel;
-                    e.NewMsg = e.OldMsg = 0;
+                    Clear(e);
                 }
             }
             Groups.Remove(g);
             Log(group, "group_del", group + "," + keepExtenInfo);
         }
         Answer<DeleteGroupInfo>(Module1.DeleteGroupCallback, 0, group, 28, _user, 56, keepExtenInfo, 60, ok ? string.Empty : "group not exist", 88, ok);
-        return 0;
-    }
+    });
 
     // The related groups come in pieces numbered from 0; the last piece completes the list.
-    internal static int SetGroupRelation(string group, string related, int total, int sn, int isLast)
+    internal static int SetGroupRelation(string group, string related, int total, int sn, int isLast) => Post(() =>
     {
         Group g = FindGroup(group);
         if (g != null)
@@ -482,8 +482,7 @@ internal static unsafe partial class PbxExchange
             }
         }
         Answer<LinkGroupInfo>(Module1.LinkGroupCallback, 0, group, 28, related, 56, total, 60, _user, 88, g != null, 92, g == null ? "group not exist" : string.Empty);
-        return 0;
-    }
+    });
 
     #endregion
 
@@ -491,64 +490,86 @@ internal static unsafe partial class PbxExchange
 
     // The queue the extension's group forms, and every queue as "name,number&", its own first
     // (the main window and the message screen take the first name as the operator's queue).
-    internal static int QueryQueue(string exten)
+    internal static int QueryQueue(string exten) => Post(() =>
     {
         Exten e = Ext(exten);
         string queues = string.Concat(Groups.Where(g => g.Name != DefaultGroup).OrderBy(g => g.Name != e?.Group).Select(g => g.Name + "," + g.Queue + "&"));
         Answer<QueueInfo>(Module1.QueryQueueCallback, 0, e == null || e.Group == DefaultGroup ? string.Empty : FindGroup(e.Group).Queue, 28, queues, 84, true);
-        return 0;
-    }
+    });
 
-    internal static int SetQueueCRBT(string exten, string queue, int use, int syncMember, string toneFile)
+    internal static int SetQueueCRBT(string exten, string queue, int use, int syncMember, string toneFile) => Post(() =>
     {
         Tones["queuetone" + queue] = use != 0 ? toneFile : string.Empty;
         Answer<QueueCRBTInfo>(Module1.SetQueueCrbtToneCallback, 0, exten, 28, queue, 56, use, 60, syncMember, 64, toneFile, 120, _user, 148, true);
-        return 0;
-    }
+    });
 
-    internal static int SetTransTone(string exten, string toneFile)
+    internal static int SetTransTone(string exten, string toneFile) => Post(() =>
     {
         Tones["transtone"] = toneFile;
         Answer<ToneInfo>(Module1.SetTransToneCallback, 0, exten, 28, toneFile, 84, _user, 112, true);
-        return 0;
-    }
+    });
 
-    internal static int SetHoldTone(string exten, string toneFile)
+    internal static int SetHoldTone(string exten, string toneFile) => Post(() =>
     {
         Tones["holdtone"] = toneFile;
         Answer<ToneInfo>(Module1.SetHoldToneCallback, 0, exten, 28, toneFile, 84, _user, 112, true);
-        return 0;
-    }
+    });
 
     // type is "transtone", "holdtone" or "queuetone" with the queue's number.
-    internal static int QueryCurrentTone(string type, string queue)
+    internal static int QueryCurrentTone(string type, string queue) => Post(() =>
     {
         Tones.TryGetValue(type + (type == "queuetone" ? queue : string.Empty), out string toneFile);
         Answer<CurrentToneInfo>(Module1.QueryCurrentToneCallback, 0, type, 28, queue, 56, toneFile, 84, true);
-        return 0;
-    }
+    });
 
     #endregion
 
     #region records of this run
 
-    internal static int QueryOutRoutes()
+    internal static int QueryOutRoutes() => Post(() =>
     {
         // The stand-in knows no outgoing routes.
         Answer<OutRoutesInfo>(Module1.QueryOutRoutesCallback, 0, string.Empty, 28, true);
-        return 0;
-    }
+    });
 
     internal static int QueryCallList(string startTime, string endTime, string callType, string disposition, string direction,
         int sourceType, string source, int destinationType, string destination, int pageCount, int pageNo) =>
-        Page(Module1.QueryCallListCallback, CallList, pageCount, pageNo);
+        Post(() => Page(Module1.QueryCallListCallback, CallList, pageCount, pageNo));
 
+    // The operation types the log screen offers for each query object (0 every object, 1 an
+    // extension, 2 a group, 3 the operator console), in its order after 全部, as the log types
+    // each covers; 全部 covers the object's every type.
+    private static readonly string[][] LogTypes =
+    {
+        new[] { "exten_permission group_permission", "exten_name", "exten_DND group_DND", "exten_clock group_clock",
+            "joingroup quitgroup group_create group_del group_chg group_relevance", "night_exten_set", "Otscstatus" },
+        new[] { "exten_permission", "exten_name", "exten_DND", "exten_clock" },
+        new[] { "group_permission", "group_DND", "group_clock", "group_create group_del group_chg group_relevance" },
+        new[] { "night_exten_set", "Otscstatus" },
+    };
+
+    // The rows of the time range, by the operator and on the extension or group asked (any when
+    // empty), of the operation type chosen.
     internal static int QueryOperationLog(string startTime, string endTime, int category, string user, int queryObject,
-        string inquiry, int operateType, int pageCount, int pageNo) =>
-        Page(Module1.QueryOperationLogCallback, OperationLog, pageCount, pageNo);
+        string inquiry, int operateType, int pageCount, int pageNo) => Post(() =>
+    {
+        string[] types = (operateType > 0 ? LogTypes[queryObject][operateType - 1] : string.Join(" ", LogTypes[queryObject])).Split(' ');
+        Page(Module1.QueryOperationLogCallback, OperationLog.Select(row => row.Split('*'))
+            .Where(row => InTime(row[1], startTime, endTime) && (user.Length == 0 || row[0] == user) && (inquiry.Length == 0 || row[3] == inquiry)
+                && types.Contains(row[4].Split(':')[0]))
+            .Select(row => string.Join("*", row)).ToList(), pageCount, pageNo);
+    });
 
-    internal static int QueryAlarmResultLog(string startTime, string endTime, int category, int queryObject, string inquiry, int pageCount, int pageNo) =>
-        Page(Module1.QueryAlarmResultLogCallback, AlarmResults, pageCount, pageNo);
+    // The results of the time range for the extensions asked (query object as for DND), all of
+    // them, the successes or the failures.
+    internal static int QueryAlarmResultLog(string startTime, string endTime, int category, int queryObject, string inquiry, int pageCount, int pageNo) => Post(() =>
+    {
+        List<string> extens = Queried(queryObject, inquiry).Select(e => e.Num).ToList();
+        Page(Module1.QueryAlarmResultLogCallback, AlarmResults.Select(row => row.Split('*'))
+            .Where(row => InTime(row[0], startTime, endTime) && extens.Contains(row[1])
+                && (category == (int)QueryCategory.NormalAlarm || row[3].StartsWith(ClockSuccess) == (category == (int)QueryCategory.SuccessAlarm)))
+            .Select(row => string.Join("*", row)).ToList(), pageCount, pageNo);
+    });
 
     #endregion
 }

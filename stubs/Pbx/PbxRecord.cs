@@ -1,9 +1,12 @@
 // Stands in for the telephone exchange and its client library (the native half of
-// bridgeService.dll): how the library lays out a reply record and hands it to Module1's callback.
+// bridgeService.dll): how the library lays out a reply record and hands it to Module1's callback,
+// from its own thread.
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
+using System.Threading;
 using StandardTypes;
 
 internal static unsafe partial class PbxExchange
@@ -16,6 +19,31 @@ internal static unsafe partial class PbxExchange
     // The service event registered by InitService; no callback fires before it.
     private static CSinkService* _sink;
     private static bool _registered;
+
+    // Requests and the exchange's own events, done one at a time on the exchange's thread in the
+    // order they came, each after the exchange's round trip: the answer arrives after the request
+    // has returned and the screen has gone on with what follows it.
+    private static readonly TimeSpan RoundTrip = TimeSpan.FromMilliseconds(20);
+    private static readonly BlockingCollection<KeyValuePair<DateTime, Action>> Pending = new BlockingCollection<KeyValuePair<DateTime, Action>>();
+
+    private static int Post(Action work)
+    {
+        Pending.Add(new KeyValuePair<DateTime, Action>(DateTime.UtcNow + RoundTrip, work));
+        return 0;
+    }
+
+    private static void Serve()
+    {
+        foreach (KeyValuePair<DateTime, Action> work in Pending.GetConsumingEnumerable())
+        {
+            TimeSpan wait = work.Key - DateTime.UtcNow;
+            if (wait > TimeSpan.Zero)
+            {
+                Thread.Sleep(wait);
+            }
+            work.Value();
+        }
+    }
 
     /// <summary>
     /// Lays out a reply record of type T from (offset, value) pairs, strings as 28-byte string

@@ -39,16 +39,20 @@ namespace RENRAREN.Tests
             Job("CallInEvent", () => PbxExchange.PlayCallIn("013900", "8001"), "013900", "8001"),
             Job("CanceCallInEvent", () => PbxExchange.PlayCallInCancel("013900", "8001"), "013900", "8001"),
             Job("CallTalkEvent", () => PbxExchange.PlayCallTalk("013900", "c2", "8001", "c1"), "013900", "c2", "8001", "c1"),
-            Job("CallEndEvent", () => PbxExchange.PlayCallEnd("013900", "8001", "00:01:05"), "013900", "8001", "00:01:05"),
+            Job("CallEndEvent", () => PbxExchange.PlayCallEnd("013900", "8001", "65"), "013900", "8001", "65"),
             Job("ExtStatusChangeEvent", () => PbxExchange.PlayExtStatusChange("8003", "ch3", CsExtStatus.ExtRing, "013900", "c2"),
                 "8003", "ch3", CsExtStatus.ExtRing, "013900", "c2"),
             Job("CallCdrEvent", () => PbxExchange.PlayCdr("013900", "8001", "09:00:00", "09:00:04", "09:01:04", "60", "ANSWERED", "in"),
                 "013900", "8001", "09:00:00", "09:00:04", "09:01:04", "60", "ANSWERED", "in"),
             Job("CallWaitQueueEvent", () => PbxExchange.PlayCallJoinQueue("013900", "c2", CsCallStatus.CallNew), "013900", "c2", CsCallStatus.CallNew, true),
             Job("CallWaitQueueEvent", () => PbxExchange.PlayCallLeaveQueue("013900", "c2", CsCallStatus.CallBack), "013900", "c2", CsCallStatus.CallBack, false),
-            Job("AlarmReportEvent", () => PbxExchange.PlayAlarmReport("8004", "07:00", "1"), "8004", "07:00", "1"),
+            Job("AlarmReportEvent", () => PbxExchange.PlayAlarmReport("8004", "2026-12-14-07-00", "1"), "8004", "2026-12-14-07-00", "1"),
             Job("VoiceMessageUpdateEvent", () => PbxExchange.PlayMessageUpdate("8004", 2, 1), "8004", 2, 1),
             Job("AlarmUpdateEvent", () => PbxExchange.PlayAlarmUpdate("8004", "06:30*0*5*1*0*1&"), "8004", "06:30*0*5*1*0*1&"),
+            Job("CheckInEvent", () => PbxExchange.PlayCheckIn("8005", "Guest", CsExtLimit.ExtLimitCity, "admin"),
+                "8005", "Guest", CsExtLimit.ExtLimitCity, "admin", "", true),
+            Job("ChangeRoomEvent", () => PbxExchange.PlayChangeRoom("8005", "8003", "admin"), "8005", "8003", "admin", "", true),
+            Job("ExtenCleanEvent", () => PbxExchange.PlayExtenClean("8003", "admin"), "8003", "admin", "", true),
         };
 
         private static object[] Job(string eventName, Action job, params object[] expected) => new object[] { eventName, job, expected };
@@ -68,14 +72,33 @@ namespace RENRAREN.Tests
         }
 
         [Fact]
-        public void TransferAndSwitchHoldTheCallersCurrentPeer()
+        public void TransferHoldsTheCallersPeerAndSwitchingAlternatesBetweenTheTwoParties()
         {
-            unsafe { PbxExchange.PlayCallTalk("8002", "c5", "013700", "c6"); }
+            Raised("CallTalkEvent", () => PbxExchange.PlayCallTalk("8002", "c5", "013700", "c6"));
 
             Assert.Equal(new object[] { "8002", "8004", "013700", "c5", "c6", "", "", true },
                 Raised("TransferEvent", () => WrapBridgeService.BsTransfer("8002", "8004", "c5")));
-            Assert.Equal(new object[] { "8002", "c5", "8004", "c7", "013700", "c6", "", true },
-                Raised("TransSwitchEvent", () => WrapBridgeService.BsTransSwitch("8002", "c5", "8004", "c7")));
+            Assert.Equal(new object[] { "8002", "c5", "013700", "c6", "8004", "", "", true },
+                Raised("TransSwitchEvent", () => WrapBridgeService.BsTransSwitch("8002", "c5", "013700", "c6")));
+            Assert.Equal(new object[] { "8002", "c5", "8004", "", "013700", "c6", "", true },
+                Raised("TransSwitchEvent", () => WrapBridgeService.BsTransSwitch("8002", "c5", "8004", "")));
+        }
+
+        [Fact]
+        public void AScriptPlaysItsEventsInOrder()
+        {
+            var seen = new List<string>();
+            Sink.ExtStatusChangeEvent += (sender, e) => seen.Add("status");
+            Sink.CallInEvent += (sender, e) => seen.Add("call in");
+
+            Assert.Equal(new object[] { "8003", 2, 1 }, Raised("VoiceMessageUpdateEvent", () => PbxExchange.PlayScript(new[]
+            {
+                "# a ring, its call and a message count",
+                "0,PlayExtStatusChange,8003,ch3,ExtRing,013900,c2",
+                "0,PlayCallIn,013900,8003",
+                "0,PlayMessageUpdate,8003,2,1",
+            }), 3));
+            Assert.Equal(new[] { "status", "call in" }, seen);
         }
     }
 }

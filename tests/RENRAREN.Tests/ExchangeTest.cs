@@ -2,7 +2,12 @@ using System;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using Xunit;
+
+// One test class at a time, beside the exchange's own thread: Mono's loader can crash when several
+// threads load the program's types at once (their WPF references are missing there).
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace RENRAREN.Tests
 {
@@ -25,22 +30,32 @@ namespace RENRAREN.Tests
             // Registers the service event with the exchange, the part of BsInitService that does
             // not build the sink.
             unsafe { Module1.InitService(null); }
-            // Signs in, so that the exchange names Op as the operator of what follows.
-            Sink.BindEvent += (sender, e) => { };
-            WrapBridgeService.BsBindPhoneNum(Op, "pw", "8001", string.Empty);
+            // Signs in, so that the exchange names Op as the operator of what follows; the
+            // exchange answers in order, so the answers left from an earlier test come before it.
+            Raised("BindEvent", () => WrapBridgeService.BsBindPhoneNum(Op, "pw", "8001", string.Empty));
         }
 
         protected const string Op = "op1";
 
         private sealed class Catch
         {
+            public readonly ManualResetEventSlim Seen = new ManualResetEventSlim();
             public EventArgs Args;
-            public void On(object sender, EventArgs e) => Args = e;
+
+            public void On(object sender, EventArgs e)
+            {
+                if (!Seen.IsSet)
+                {
+                    Args = e;
+                    Seen.Set();
+                }
+            }
         }
 
         /// <summary>
-        /// Runs the job and returns what the named sink event carried, read through its Get method
-        /// as the screens read it (count picks among overloads).
+        /// Runs the job, waits for the exchange's first answer on the named sink event and returns
+        /// what it carried, read through its Get method as the screens read it (count picks among
+        /// overloads).
         /// </summary>
         protected object[] Raised(string eventName, Action job, int count = -1)
         {
@@ -51,12 +66,12 @@ namespace RENRAREN.Tests
             try
             {
                 job();
+                Assert.True(seen.Seen.Wait(TimeSpan.FromSeconds(10)), eventName + " did not come");
             }
             finally
             {
                 ev.RemoveEventHandler(Sink, handler);
             }
-            Assert.NotNull(seen.Args);
             MethodInfo get = seen.Args.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance | BindingFlags.DeclaredOnly)
                 .First(m => m.Name.StartsWith("Get") && (count < 0 || m.GetParameters().Length == count));
             var values = new object[get.GetParameters().Length];

@@ -25,10 +25,11 @@ namespace RENRAREN.Tests
         }
 
         [Fact]
-        public void RenameIsReported()
+        public void AChineseNameIsReportedAndKept()
         {
             Assert.Equal(new object[] { "8005", "大堂", Op, "", true },
                 Raised("ExtenNameEvent", () => WrapBridgeService.BsSetExtName("8005", "大堂")));
+            Assert.Equal("大堂", Exten("8005")[2]);
         }
 
         [Fact]

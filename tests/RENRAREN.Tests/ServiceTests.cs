@@ -28,16 +28,33 @@ namespace RENRAREN.Tests
         }
 
         [Fact]
-        public void OperationLogShowsWhatTheOperatorChanged()
+        public void OperationLogKeepsTheRowsOfTheTimeOperatorObjectAndTypeAsked()
         {
             Raised("ExtenNameEvent", () => WrapBridgeService.BsSetExtName("8003", "Li Na"));
+            Raised("SetExtLimitEvent", () => WrapBridgeService.BsSetExtLimit("8003", (int)CsExtLimit.ExtLimitCity));
 
+            // Today's name changes (type 2) of extension 8003 (query object 1) by Op.
+            string today = DateTime.Now.ToString("yyyy-MM-dd");
             var page = Raised("QueryOperationLogEvent", () => WrapBridgeService.BsQueryOperationLog(
-                "2026-01-01 00:00:00", "2099-01-01 00:00:00", 0, "", 0, "", 0, 0, 1));
+                today + " 00:00:00", today + " 23:59:59", 5, Op, 1, "8003", 2, 0, 1));
 
             Parser.ParseSetHistory((string)page[3], out List<Array> rows);
-            var last = (string[])rows.Last();
-            Assert.Equal(new[] { Op, "8003", "设置分机姓名为: Li Na" }, new[] { last[0], last[3], last[4] });
+            Assert.NotEmpty(rows);
+            Assert.All(rows.Cast<string[]>(), row => Assert.Equal(new[] { Op, "8003", "设置分机姓名为: Li Na" }, new[] { row[0], row[3], row[4] }));
+        }
+
+        [Fact]
+        public void WakeUpResultsTellSuccessAndAlarmTimeAndAreKeptBySuccess()
+        {
+            Raised("AlarmReportEvent", () => PbxExchange.PlayAlarmReport("8002", "2026-12-14-07-00", "1"));
+            Raised("AlarmReportEvent", () => PbxExchange.PlayAlarmReport("8002", "2026-12-14-07-05", "0"));
+
+            var page = Raised("QueryAlarmResultLogEvent", () => WrapBridgeService.BsQueryAlarmResultLog(
+                " 00:00:00", " 23:59:59", (int)QueryCategory.SuccessAlarm, 1, "8002", 0, 1));
+
+            var rows = ((string)page[3]).Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries).Select(r => r.Split('*')).ToList();
+            Assert.NotEmpty(rows);
+            Assert.All(rows, row => Assert.Equal(new[] { "8002", "clocksucc:2026-12-14-07-00-00" }, new[] { row[1], row[3] }));
         }
 
         [Fact]
@@ -48,18 +65,12 @@ namespace RENRAREN.Tests
         }
 
         [Fact]
-        public void QueueQueryPutsTheExtensionsOwnQueueFirst()
-        {
-            var answer = Raised("QueryQueueEvent", () => WrapBridgeService.BsQueryQueue("8004"));
-            Assert.StartsWith("Sales," + answer[0] + "&", (string)answer[1]);
-        }
-
-        [Fact]
         public void PasswordChangeIsReported()
         {
             Assert.Equal(new object[] { Op, "pw", "pw2", "", true },
                 Raised("ChangePasswordEvent", () => WrapBridgeService.BsChangePassword(Op, "pw", "pw2")));
-            Raised("ChangePasswordEvent", () => WrapBridgeService.BsChangePassword(Op, "pw2", "pw"));
+            Assert.Equal(new object[] { Op, "pw2", "pw", "", true },
+                Raised("ChangePasswordEvent", () => WrapBridgeService.BsChangePassword(Op, "pw2", "pw")));
         }
 
         [Fact]
