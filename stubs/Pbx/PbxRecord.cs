@@ -23,7 +23,7 @@ internal static unsafe partial class PbxExchange
     // Requests and the exchange's own events, done one at a time on the exchange's thread in the
     // order they came, each after the exchange's round trip: the answer arrives after the request
     // has returned and the screen has gone on with what follows it.
-    private static readonly TimeSpan RoundTrip = TimeSpan.FromMilliseconds(20);
+    private static readonly TimeSpan RoundTrip = TimeSpan.FromMilliseconds(100);
     private static readonly BlockingCollection<KeyValuePair<DateTime, Action>> Pending = new BlockingCollection<KeyValuePair<DateTime, Action>>();
 
     private static int Post(Action work)
