@@ -52,7 +52,7 @@ internal static unsafe partial class PbxExchange
 
     static PbxExchange()
     {
-        foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "extensions.txt")))
+        foreach (string line in File.ReadAllLines(Beside("extensions.txt")))
         {
             string[] fields = line.Split(',');
             if (line.StartsWith("#") || fields.Length < 3)
@@ -61,10 +61,13 @@ internal static unsafe partial class PbxExchange
             }
             Extens.Add(new Exten { Num = fields[0].Trim(), Name = fields[1].Trim(), Group = GroupOf(fields[2].Trim()).Name });
         }
-        Operators.AddRange(File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "operators.txt"))
+        Operators.AddRange(File.ReadAllLines(Beside("operators.txt"))
             .Select(line => line.Trim()).Where(line => line.Length > 0 && !line.StartsWith("#")));
         new Thread(Serve) { IsBackground = true }.Start();
     }
+
+    // A file of the exchange's configuration, beside the program.
+    private static string Beside(string file) => Path.Combine(AppDomain.CurrentDomain.BaseDirectory, file);
 
     private static Exten Ext(string num) => Extens.FirstOrDefault(e => e.Num == num);
 
@@ -109,6 +112,9 @@ internal static unsafe partial class PbxExchange
         e.Dnd = (int)CsExtDndStatus.ExtDndCancel;
         e.NewMsg = e.OldMsg = 0;
     }
+
+    // The rows of a log whose '*'-separated fields pass the query's filters.
+    private static List<string> Matching(List<string> rows, Func<string[], bool> keep) => rows.Where(row => keep(row.Split('*'))).ToList();
 
     // A row's time within a query's range; a bound without its date (the screens send
     // " 00:00:00" for a blank date) leaves that side open.
@@ -166,7 +172,7 @@ internal static unsafe partial class PbxExchange
                 Operators.Add(user);
             }
             Log(phone, "Otscstatus", user + "," + phone + ",login");
-            string script = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "events.txt");
+            string script = Beside("events.txt");
             if (!_bound && File.Exists(script))
             {
                 new Thread(() => PlayScript(File.ReadAllLines(script))) { IsBackground = true }.Start();
@@ -554,10 +560,9 @@ internal static unsafe partial class PbxExchange
         string inquiry, int operateType, int pageCount, int pageNo) => Post(() =>
     {
         string[] types = (operateType > 0 ? LogTypes[queryObject][operateType - 1] : string.Join(" ", LogTypes[queryObject])).Split(' ');
-        Page(Module1.QueryOperationLogCallback, OperationLog.Select(row => row.Split('*'))
-            .Where(row => InTime(row[1], startTime, endTime) && (user.Length == 0 || row[0] == user) && (inquiry.Length == 0 || row[3] == inquiry)
-                && types.Contains(row[4].Split(':')[0]))
-            .Select(row => string.Join("*", row)).ToList(), pageCount, pageNo);
+        Page(Module1.QueryOperationLogCallback, Matching(OperationLog, row => InTime(row[1], startTime, endTime)
+            && (user.Length == 0 || row[0] == user) && (inquiry.Length == 0 || row[3] == inquiry) && types.Contains(row[4].Split(':')[0])),
+            pageCount, pageNo);
     });
 
     // The results of the time range for the extensions asked (query object as for DND), all of
@@ -565,10 +570,8 @@ internal static unsafe partial class PbxExchange
     internal static int QueryAlarmResultLog(string startTime, string endTime, int category, int queryObject, string inquiry, int pageCount, int pageNo) => Post(() =>
     {
         List<string> extens = Queried(queryObject, inquiry).Select(e => e.Num).ToList();
-        Page(Module1.QueryAlarmResultLogCallback, AlarmResults.Select(row => row.Split('*'))
-            .Where(row => InTime(row[0], startTime, endTime) && extens.Contains(row[1])
-                && (category == (int)QueryCategory.NormalAlarm || row[3].StartsWith(ClockSuccess) == (category == (int)QueryCategory.SuccessAlarm)))
-            .Select(row => string.Join("*", row)).ToList(), pageCount, pageNo);
+        Page(Module1.QueryAlarmResultLogCallback, Matching(AlarmResults, row => InTime(row[0], startTime, endTime) && extens.Contains(row[1])
+            && (category == (int)QueryCategory.NormalAlarm || row[3].StartsWith(ClockSuccess) == (category == (int)QueryCategory.SuccessAlarm))), pageCount, pageNo);
     });
 
     #endregion
