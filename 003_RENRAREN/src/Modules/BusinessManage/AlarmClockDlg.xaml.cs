@@ -1062,8 +1062,6 @@ namespace RENRAREN.Modules.BusinessManage
                     return;
                 }
             }
-            // The flag is set before the dialog opens, so it stays set even if the user cancels.
-            _isSetExport = true;
             var dialog = new System.Windows.Forms.SaveFileDialog()
             {
                 DefaultExt = "csv",
@@ -1075,6 +1073,7 @@ namespace RENRAREN.Modules.BusinessManage
                 return;
             }
             _fileName = dialog.FileName.Trim();
+            _isSetExport = true;
             try
             {
                 WrapBridgeService.BsQueryExtenClock(_alarmSetQueryObject, _alarmSetQueryInquiry,
