@@ -763,8 +763,7 @@ namespace RENRAREN.Modules.LogQuery
                 }
 
                 // Set before the query, so HandleQueryOperationLogEvent routes the reply to
-                // ParseData. Cancelling the dialog returns early and leaves the flag set until the
-                // next search clears it.
+                // ParseData. Cancelling the dialog clears it again.
                 _isExport = true;
                 BtnExport.IsEnabled = false;
                 string fileName = string.Format(StrExportFileName, String.Format("{0:yyyyMMddHHmmss}", DateTime.Now));
@@ -778,6 +777,7 @@ namespace RENRAREN.Modules.LogQuery
                 if (sfd.ShowDialog() != System.Windows.Forms.DialogResult.OK)
                 {
                     BtnExport.IsEnabled = true;
+                    _isExport = false;
                     return;
                 }
                 _fileName = sfd.FileName;
