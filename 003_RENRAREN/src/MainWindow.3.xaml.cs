@@ -288,9 +288,7 @@ namespace RENRAREN
                     return;
                 }
 
-                // This keeps every extension ordering at or after the typed text by ordinal string
-                // comparison, not a prefix match. For example, "8010" keeps "8010", "8100" and "9"
-                // but drops "8009".
+                // This keeps the extensions whose number starts with the typed text.
                 if(textBox.Text.Trim().Length >= 4)
                 {
                     _searchDictionary.Clear();
@@ -299,7 +297,7 @@ namespace RENRAREN
                     string extNum = textBox.Text.Trim();
                     foreach (ExtInfo extInfo in baseList.Values)
                     {
-                        if(string.CompareOrdinal(extInfo.ExtNum, extNum) >= 0)
+                        if(extInfo.ExtNum.StartsWith(extNum, StringComparison.Ordinal))
                         {
                             _searchDictionary.Add(extInfo.ExtNum, extInfo);
                         }
@@ -594,6 +592,7 @@ namespace RENRAREN
                         if(_currentVersion<2)
                         {
                             strArr[4] = extInfo.DndDateTimeToolTip;
+                            strArr[5] = extInfo.StrExtlock;
                         }else
                         {
                             strArr[4] = extInfo.AlarmClockTimeToolTip.Trim().Replace("\r\n", "；");
