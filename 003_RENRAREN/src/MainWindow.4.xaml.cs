@@ -205,8 +205,6 @@ namespace RENRAREN
                     isRight = "T";
                 }
                 myReader.Close();
-                // Only the 5-digit lookup sets everytime. When it finds nothing, the billing unit
-                // stays at 60 seconds, even if the 4- or 3-digit lookup finds a rate.
                 if (isRight == "F")
                 {
                     if (callerNo.Length >= 4)
@@ -224,6 +222,7 @@ namespace RENRAREN
                     isRight = "F";
                     while (myReader.Read())
                     {
+                        everytime = Convert.ToInt32(myReader["everytime"].ToString());
                         fromAdd = myReader["addr"].ToString();
                         rate = Convert.ToInt32(myReader["everyrate"].ToString());
                         isRight = "T";
@@ -247,6 +246,7 @@ namespace RENRAREN
                     isRight = "F";
                     while (myReader.Read())
                     {
+                        everytime = Convert.ToInt32(myReader["everytime"].ToString());
                         fromAdd = myReader["addr"].ToString();
                         rate = Convert.ToInt32(myReader["everyrate"].ToString());
                         isRight = "T";
