@@ -1111,9 +1111,11 @@ namespace RENRAREN.Modules.GroupManage
                     BtnManageRemove.IsEnabled = true;
                 }
                 WrapBridgeService.BsQueryGroupExten(strGroup);
-                // Picking another group disables Apply, but pending join and quit entries from the
-                // earlier group remain in their lists.
+                // Picking another group disables Apply and drops the pending join and quit entries
+                // of the earlier group.
                 BtnManageApply.IsEnabled = false;
+                _mManageJoinGroup.Clear();
+                _mManageQuitGroup.Clear();
             }
             catch (Exception ex)
             {
