@@ -105,17 +105,16 @@ namespace RENRAREN.Utilities
         }
 
         /// <summary>
-        /// Only the first entry of _extList decides the result, and that list is the one left by
-        /// the last GetExtIconByName call; before any such call _extList is null.
+        /// The first entry of _extList that has an icon slot decides the result, and that list is
+        /// the one left by the last GetExtIconByName call; before any such call _extList is null.
         /// </summary>
         public int GetExtIndexByName(string strExtName)
         {
             foreach (string strExtNum in _extList)
             {
                 bool bOk = _mIndexDictionary.TryGetValue(strExtNum, out var sortInfo);
-                if (!bOk)
-                    return -1;
-                return sortInfo.UiIndex;
+                if (bOk)
+                    return sortInfo.UiIndex;
             }
             return -1;
         }
@@ -237,7 +236,7 @@ namespace RENRAREN.Utilities
         /// The store is renamed first, so the member list is read under the new name. With
         /// strKeepLimit "0" only the group name is pushed to the members; any other value also
         /// overwrites each member's call limit with eLimit. Members without an icon slot are
-        /// skipped in both the store and the icon.
+        /// updated in the store only.
         /// </summary>
         public void UpdateGroup(string strOldGroup, string strNewGroup, string strKeepLimit, CsExtDndStatus eDnd, CsExtLimit eLimit, string strStart, string strEnd, int iAllowOut, int iAllowMemberCall)
         {
@@ -251,11 +250,8 @@ namespace RENRAREN.Utilities
                 foreach (string ext in List)
                 {
                     ExtStatusIcon extIcon = GetExtIcon(ext);
-                    if (extIcon != null)
-                    {
-                        extIcon.UpdateExtGroup(strNewGroup);
-                        _mStore.SetExtGroup(ext, strNewGroup);
-                    }
+                    extIcon?.UpdateExtGroup(strNewGroup);
+                    _mStore.SetExtGroup(ext, strNewGroup);
                 }
             }
             else
@@ -263,11 +259,8 @@ namespace RENRAREN.Utilities
                 foreach (string ext in List)
                 {
                     ExtStatusIcon extIcon = GetExtIcon(ext);
-                    if (extIcon != null)
-                    {
-                        extIcon.UpdateExtLimitAndGroup(strNewGroup, eLimit);
-                        _mStore.SetExtGroupAndLimit(ext, strNewGroup, eLimit);
-                    }
+                    extIcon?.UpdateExtLimitAndGroup(strNewGroup, eLimit);
+                    _mStore.SetExtGroupAndLimit(ext, strNewGroup, eLimit);
                 }
             }
         }
