@@ -155,9 +155,9 @@ namespace RENRAREN.Modules.BusinessManage
                     {
                         RbtExten.IsChecked = false;
                         RbtQueue.IsChecked = true;
-                        // This sets the combo's text rather than its selection, so the
-                        // queue-number label is not updated here.
-                        CmbQueue.Text = strNightServiceNum;
+                        // The queue whose number is stored is selected, which also fills the
+                        // queue-number label.
+                        CmbQueue.SelectedIndex = _queueNumSource.IndexOf(strNightServiceNum);
                     }
                 }
                 else
