@@ -407,12 +407,17 @@ namespace RENRAREN.Base
         {
             if (_cursorPosition == 0)   //年份
             {
-                // The year wraps from MaxYear to MinYear without checking the day, so 29 February
-                // can remain in a non-leap year.
+                // The year wraps from MaxYear to MinYear, and the day is clamped to the month's
+                // length, so 29 February becomes 28 February in a non-leap year.
                 _year++;
                 if (_year > MaxYear)
                 {
                     _year = MinYear;
+                }
+                GetMonthDays(_month, _year);
+                if (_day > _monthDays)
+                {
+                    _day = _monthDays;
                 }
             }
             else if (_cursorPosition == 1)  //月份
@@ -472,6 +477,11 @@ namespace RENRAREN.Base
                 if (_year < MinYear)
                 {
                     _year = MaxYear;
+                }
+                GetMonthDays(_month, _year);
+                if (_day > _monthDays)
+                {
+                    _day = _monthDays;
                 }
             }
             else if (_cursorPosition == 1)
