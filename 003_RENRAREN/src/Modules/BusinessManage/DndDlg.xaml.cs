@@ -995,7 +995,7 @@ namespace RENRAREN.Modules.BusinessManage
                                             ? strSetGroup
                                             : "Default";
 
-                if (strQueryGroup != null && _mGroups.Contains(strQueryGroup))
+                if (strQueryGroup != null && _mQueryGroups.Contains(strQueryGroup))
                 {
                     CmbQueryGroup.SelectedItem = strQueryGroup;
                 }
@@ -1083,7 +1083,7 @@ namespace RENRAREN.Modules.BusinessManage
             }
 
             var canSetAlarm = (eDnd == CsExtDndStatus.ExtDndSet)
-                                && UserRights.IsAllowSetAlarm;
+                                && UserRights.IsAllowSetDnd;
             var info = new PhoneDndStatusInfo(strExt,
                                      MgrHelp.GetInstance().GetExtGroup(strExt),
                                      ((int)eDnd).ToString(CultureInfo.InvariantCulture),
