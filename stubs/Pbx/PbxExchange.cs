@@ -325,7 +325,11 @@ internal static unsafe partial class PbxExchange
     internal static int QueryExtenDND(int queryObject, string inquiry, int status, int pageCount, int pageNo) => Post(() =>
         Page(Module1.QueryExtenDndCallback, Queried(queryObject, inquiry)
             .Where(e => status == 0 || queryObject == 1 || (e.Dnd == (int)CsExtDndStatus.ExtDndSet) == (status == 2))
-            .Select(e => string.Join("*", e.Num, e.Group, e.Dnd, e.DndStart, e.DndEnd)).ToList(), pageCount, pageNo));
+            .Select(e => string.Join("*", e.Num, e.Group, e.Dnd, DndBound(e, e.DndStart), DndBound(e, e.DndEnd))).ToList(), pageCount, pageNo));
+
+    // A DND set without a time limit is listed with the exchange's no-limit value.
+    private static string DndBound(Exten e, string bound) =>
+        e.Dnd == (int)CsExtDndStatus.ExtDndSet && string.IsNullOrEmpty(e.DndStart) ? "0000-00-00 00:00:00" : bound;
 
     // Status 0 lists all, 1 those with alarms, 2 those without; the rows are
     // "extension,group*alarm*alarm..." with each alarm's fields comma-separated.
