@@ -216,8 +216,19 @@ namespace RENRAREN.Base
                 else
                 {
                     var timeValue = strTime.Split(':');
-                    _hour = Convert.ToInt32(timeValue[0]);
-                    _minute = Convert.ToInt32(timeValue[1]);
+                    var hour = Convert.ToInt32(timeValue[0]);
+                    var minute = Convert.ToInt32(timeValue[1]);
+                    if (hour >= 0 && hour < 24 && minute >= 0 && minute < 60)
+                    {
+                        _hour = hour;
+                        _minute = minute;
+                    }
+                    else
+                    {
+                        _isExcutedTextChanged = false;
+                        Text = string.Format("{0:D2}:{1:D2}", _hour, _minute);
+                        _isExcutedTextChanged = true;
+                    }
                 }
             }
             catch (Exception ex)
