@@ -429,7 +429,7 @@ namespace RENRAREN
 
         private void PhoneNumKeyDown(object sender, KeyEventArgs e)
         {
-            if (e.Key == Key.Return)
+            if (e.Key == Key.Return && BtnLogin.IsEnabled && !_bgWorker.IsBusy)
             {
                 BtnLoginClick(this, new RoutedEventArgs());
             }
