@@ -290,6 +290,7 @@ namespace RENRAREN
             {
                 return;
             }
+            OleDbConnection m_DBKey = null;
             try
             {
                 // An unknown talk type stops the call timer without touching the label. An empty
@@ -308,7 +309,7 @@ namespace RENRAREN
                 string currentPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;               
                 string m_LJ = @"Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + currentPath + "switch.mdb";
 
-                OleDbConnection m_DBKey = new OleDbConnection(m_LJ);
+                m_DBKey = new OleDbConnection(m_LJ);
                 m_DBKey.Open();
                 // The talking flag marks a fresh call. The first tick records the start time and
                 // clears the flag, so later ticks measure from that moment.
@@ -356,6 +357,13 @@ namespace RENRAREN
             catch (Exception ex)
             {
                 Logger.Error(ex);
+            }
+            finally
+            {
+                if (m_DBKey != null)
+                {
+                    m_DBKey.Dispose();
+                }
             }
         }
 
