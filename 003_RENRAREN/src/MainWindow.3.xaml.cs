@@ -424,6 +424,10 @@ namespace RENRAREN
         {
             //first get the ListViewItem that contains the specific row object
             DependencyObject item = lvwObject.ItemContainerGenerator.ContainerFromItem(extInfo);
+            if(item == null)
+            {
+                return null;
+            }
             //then get check boxes that are contained into the row
             List<CheckBox> itemHosts = GetChildObjects<CheckBox>(item, typeof(CheckBox));
             // Returns null when the row has no generated container or no check box in it.
