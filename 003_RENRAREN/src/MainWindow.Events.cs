@@ -241,67 +241,77 @@ namespace RENRAREN
                         string dbPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
                         string strConn = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + dbPath + "switch.mdb";
                         OleDbConnection conn = new OleDbConnection(strConn);
-                        conn.Open();
-
-                        // "无" means no current call. The database is only touched when the label
-                        // shows a call, so idle status changes do not rewrite the last record.
-                        if (LblCurrentCallInfo.Content.ToString() != "无")
+                        try
                         {
-                            string ssss = LblCurrentCallInfo.Content.ToString();
-                            // The call label holds a duration of 8 characters placed two
-                            // characters after the first ')'. For example, in "xxx(8001) 00:01:23"
-                            // this yields "00:01:23", which is written as usetime for an answered
-                            // call.
-                            string usetime = ssss.Substring(ssss.IndexOf(')') + 2, 8);
-                            // The first three characters of the label tell an unanswered incoming
-                            // call (StrNewCall) apart from an answered one. They pick which update
-                            // is applied to the newest laidian row.
-                            string sss = ssss.Substring(0, 3);
-                            if (sss == StrNewCall)
+                            conn.Open();
+
+                            // "无" means no current call. The database is only touched when the label
+                            // shows a call, so idle status changes do not rewrite the last record.
+                            if (LblCurrentCallInfo.Content.ToString() != "无")
                             {
-                                // The most recent laidian row, by talkTime, is taken as the record
-                                // of the call that just ended. It is marked as missed with a zero
-                                // duration.
-                                string sql1 = "select top 1 talkTime from laidian order by talkTime desc ";
-                                OleDbCommand cmd1 = new OleDbCommand(sql1, conn);
-                                object talkTimeValue = cmd1.ExecuteScalar();
-                                string talkTime = talkTimeValue.ToString();
-                                if (talkTime != null)
+                                string ssss = LblCurrentCallInfo.Content.ToString();
+                                // The call label holds a duration of 8 characters placed two
+                                // characters after the first ')'. For example, in "xxx(8001) 00:01:23"
+                                // this yields "00:01:23", which is written as usetime for an answered
+                                // call.
+                                string usetime = ssss.Substring(ssss.IndexOf(')') + 2, 8);
+                                // The first three characters of the label tell an unanswered incoming
+                                // call (StrNewCall) apart from an answered one. They pick which update
+                                // is applied to the newest laidian row.
+                                string sss = ssss.Substring(0, 3);
+                                if (sss == StrNewCall)
                                 {
-                                    // The talkTime value is matched as a Jet date parameter. OLE
-                                    // DB parameters are positional, so the order of Add calls must
-                                    // follow the '?' placeholders.
-                                    string sql7 = "update  laidian set usetime = '00:00:00',lai='未接通'  where talkTime=? ";
-                                    OleDbCommand cmd7 = new OleDbCommand(sql7, conn);
-                                    cmd7.Parameters.Add("@talkTime", OleDbType.Date).Value = talkTimeValue;
-                                    cmd7.ExecuteNonQuery();
+                                    // The most recent laidian row, by talkTime, is taken as the record
+                                    // of the call that just ended. It is marked as missed with a zero
+                                    // duration.
+                                    string sql1 = "select top 1 talkTime from laidian order by talkTime desc ";
+                                    OleDbCommand cmd1 = new OleDbCommand(sql1, conn);
+                                    object talkTimeValue = cmd1.ExecuteScalar();
+                                    string talkTime = null != talkTimeValue ? talkTimeValue.ToString() : null;
+                                    if (talkTime != null)
+                                    {
+                                        // The talkTime value is matched as a Jet date parameter. OLE
+                                        // DB parameters are positional, so the order of Add calls must
+                                        // follow the '?' placeholders.
+                                        string sql7 = "update  laidian set usetime = '00:00:00',lai='未接通'  where talkTime=? ";
+                                        OleDbCommand cmd7 = new OleDbCommand(sql7, conn);
+                                        cmd7.Parameters.Add("@talkTime", OleDbType.Date).Value = talkTimeValue;
+                                        cmd7.ExecuteNonQuery();
+                                    }
                                 }
-                            }
-                            else
-                            {
-                                string sql2 = "select top 1 talkTime from laidian order by talkTime desc ";
-                                OleDbCommand cmd2 = new OleDbCommand(sql2, conn);
-                                object talkTimeValue = cmd2.ExecuteScalar();
-                                string talkTime = talkTimeValue.ToString();
-                                if (talkTime != null)
+                                else
                                 {
-                                    // Parameters go in placeholder order: usetime first, then
-                                    // talkTime. Swapping the Add calls would bind the wrong
-                                    // values.
-                                    string sql3 = "update  laidian set usetime = ?,lai='接通'  where talkTime=? ";
-                                    OleDbCommand cmd3 = new OleDbCommand(sql3, conn);
-                                    cmd3.Parameters.AddWithValue("@usetime", usetime);
-                                    cmd3.Parameters.Add("@talkTime", OleDbType.Date).Value = talkTimeValue;
-                                    cmd3.ExecuteNonQuery();
+                                    string sql2 = "select top 1 talkTime from laidian order by talkTime desc ";
+                                    OleDbCommand cmd2 = new OleDbCommand(sql2, conn);
+                                    object talkTimeValue = cmd2.ExecuteScalar();
+                                    string talkTime = null != talkTimeValue ? talkTimeValue.ToString() : null;
+                                    if (talkTime != null)
+                                    {
+                                        // Parameters go in placeholder order: usetime first, then
+                                        // talkTime. Swapping the Add calls would bind the wrong
+                                        // values.
+                                        string sql3 = "update  laidian set usetime = ?,lai='接通'  where talkTime=? ";
+                                        OleDbCommand cmd3 = new OleDbCommand(sql3, conn);
+                                        cmd3.Parameters.AddWithValue("@usetime", usetime);
+                                        cmd3.Parameters.Add("@talkTime", OleDbType.Date).Value = talkTimeValue;
+                                        cmd3.ExecuteNonQuery();
+                                    }
                                 }
+                                // This clears the xianbohaoma flag of the xianyong row with bz '6001'
+                                // once a call on the bound phone ends.
+                                string sql = "update xianyong set xianbohaoma='false' where bz = '6001'";
+                                OleDbCommand cmd = new OleDbCommand(sql, conn);
+                                cmd.ExecuteNonQuery();
                             }
-                            // This clears the xianbohaoma flag of the xianyong row with bz '6001'
-                            // once a call on the bound phone ends.
-                            string sql = "update xianyong set xianbohaoma='false' where bz = '6001'";
-                            OleDbCommand cmd = new OleDbCommand(sql, conn);
-                            cmd.ExecuteNonQuery();
                         }
-                        conn.Close();
+                        catch (Exception dbEx)
+                        {
+                            Logger.Error(dbEx);
+                        }
+                        finally
+                        {
+                            conn.Close();
+                        }
                         // The talk info and the label are reset after the database update, because
                         // the update reads the label text.
                         RENRAREN.Utilities.ExpandInfo.GetInstance().ClearStrTalkInfo();
