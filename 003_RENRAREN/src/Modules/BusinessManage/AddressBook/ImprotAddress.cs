@@ -390,15 +390,15 @@ namespace RENRAREN.Modules.BusinessManage.AddressBook
                     string sqlContactorExist;
                     if (this._isPersonChecked)
                     {
-                        sqlGroupExist = String.Format(GroupExistSql, userName, group);
-                        sqlGroupAdd = String.Format(AddGroupSql, group, userName);
-                        sqlContactorExist = String.Format(ContactorExistSql, userName, contact);
+                        sqlGroupExist = String.Format(GroupExistSql, EscapeSqlText(userName), EscapeSqlText(group));
+                        sqlGroupAdd = String.Format(AddGroupSql, EscapeSqlText(group), EscapeSqlText(userName));
+                        sqlContactorExist = String.Format(ContactorExistSql, EscapeSqlText(userName), EscapeSqlText(contact));
                     }
                     else
                     {
-                        sqlGroupExist = String.Format(CompanyGroupExistSql, group);
-                        sqlGroupAdd = String.Format(AddCompanyGroupSql, group);
-                        sqlContactorExist = String.Format(CompanyContactorExistSql, contact);
+                        sqlGroupExist = String.Format(CompanyGroupExistSql, EscapeSqlText(group));
+                        sqlGroupAdd = String.Format(AddCompanyGroupSql, EscapeSqlText(group));
+                        sqlContactorExist = String.Format(CompanyContactorExistSql, EscapeSqlText(contact));
                     }
                     //截断联系人姓名
                     if (Utils.GetStrBytesNum(contact) > 16)
@@ -434,6 +434,12 @@ namespace RENRAREN.Modules.BusinessManage.AddressBook
                 }
             }
         }
+        //转义SQL字符串字面量中的特殊字符
+        private static string EscapeSqlText(string value)
+        {
+            return value == null ? value : value.Replace("\\", "\\\\").Replace("'", "''");
+        }
+
         //取消批量导入通讯录
         private void BtnCancelClick(object sender, RoutedEventArgs e)
         {
