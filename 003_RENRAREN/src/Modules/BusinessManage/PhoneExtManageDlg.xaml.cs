@@ -28,7 +28,7 @@ namespace RENRAREN.Modules.BusinessManage
         /// <summary>
         /// 设置分机集合
         /// </summary>
-        private readonly List<string> _mSetExtenList;
+        private readonly List<string> _mSetExtenList = new List<string>();
 
         private BitmapImage _biCloseHover;
         private BitmapImage _biCloseNormal;
@@ -53,10 +53,8 @@ namespace RENRAREN.Modules.BusinessManage
                 {
                     _mWaitExtens.Add(exten);
                 }
-                _mSetExtenList = new List<string>();
-                // Setting the index raises SelectionChanged, which reads _mSetExtenList, so the
-                // list has to exist before this line. Apply is then disabled explicitly because
-                // nothing has been chosen yet.
+                // Setting the index raises SelectionChanged, which reads _mSetExtenList. Apply is
+                // then disabled explicitly because nothing has been chosen yet.
                 CmbSetRights.SelectedIndex = 0;
                 BtnApply.IsEnabled = false;
             }
