@@ -99,8 +99,8 @@ namespace RENRAREN.Modules.Common
         }
 
         /// <summary>
-        /// Both branches hide and clear the check box, so the parameter b has no effect on the
-        /// outcome.
+        /// The check box is hidden when the current version is above 0; otherwise it is shown
+        /// when b is true. It is always cleared.
         /// </summary>
         public void SetChkbox(bool b)
         {          
@@ -113,7 +113,7 @@ namespace RENRAREN.Modules.Common
                 return;
             }
 
-            ChkLaunchNightService.Visibility = System.Windows.Visibility.Collapsed;
+            ChkLaunchNightService.Visibility = b ? System.Windows.Visibility.Visible : System.Windows.Visibility.Collapsed;
             _mBIsCheckedNightService = false;
             ChkLaunchNightService.IsChecked = false;
         }
