@@ -312,7 +312,7 @@ namespace RENRAREN.Modules.LogQuery
                 // Both dates are parsed from the controls' text at the time the reply is handled,
                 // not from the values saved when the search was run.
                 cmd.Parameters.Add("@starttime", OleDbType.Date).Value = DateTime.Parse(sttime);
-                cmd.Parameters.Add("@endtime", OleDbType.Date).Value = DateTime.Parse(endtime);
+                cmd.Parameters.Add("@endtime", OleDbType.Date).Value = DateTime.Parse(endtime).AddDays(1).AddSeconds(-1);
 
                 OleDbDataReader dr = cmd.ExecuteReader();
                 double allmoney = 0.0;
@@ -1139,7 +1139,7 @@ namespace RENRAREN.Modules.LogQuery
                                     _pager.Count,                 //每面最大显示记录值
                                     1);                                 //第一页
 
-                // ParseData closes this progress window only when the export succeeds.
+                // ParseData closes this progress window when the export finishes.
                 InitWinMgr.GetInstance().ShowInitWin("正在导出", "正在导出，请稍候");
             }
             catch (Exception ex)
@@ -1188,7 +1188,7 @@ namespace RENRAREN.Modules.LogQuery
                     cmd.CommandText = "select * from huadan where starttime between ? and ? order by endtime desc";
                 }
                 cmd.Parameters.Add("@starttime", OleDbType.Date).Value = DateTime.Parse(qi);
-                cmd.Parameters.Add("@endtime", OleDbType.Date).Value = DateTime.Parse(zhi);
+                cmd.Parameters.Add("@endtime", OleDbType.Date).Value = DateTime.Parse(zhi).AddDays(1).AddSeconds(-1);
                 OleDbDataReader dr = cmd.ExecuteReader();
                 double allmoney = 0.0;
                 string[] str = new string[9];
@@ -1219,6 +1219,8 @@ namespace RENRAREN.Modules.LogQuery
             catch (Exception exception)
             {
                 Logger.Error(exception);
+                InitWinMgr.GetInstance().CloseInitWin();
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Utils.ShowWarnMessageBox("导出失败！")));
             }
         }
 
