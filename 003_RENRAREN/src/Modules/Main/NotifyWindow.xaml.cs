@@ -108,7 +108,7 @@ namespace RENRAREN.Modules.Main
                 string updatesql = null;
                 string sql23 = "select TalkTime from laidian order by TalkTime desc";
                 string sql0 = db.Executestring(sql23);
-                if (phone.Length > 10 && phone.Substring(0, 2) == "01" || phone.Length > 10 && phone.Substring(0, 1) == "1")
+                if (phone.Length > 10 && phone.Substring(0, 2) == "01" && phone.Substring(0, 3) != "010" || phone.Length > 10 && phone.Substring(0, 1) == "1")
                 {
                     string phone1 = null;
                     if (phone.Length == 11)
