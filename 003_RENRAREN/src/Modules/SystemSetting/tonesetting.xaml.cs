@@ -1404,9 +1404,9 @@ namespace RENRAREN.Modules.SystemSetting
                 for (int i = 1; i <= fileArray.Length; i++)
                 {
                     FileInfo fileInfo = fileArray[i - 1];
-                    // Only files whose extension is exactly ".wav", compared case-sensitively, are
+                    // Only files whose extension is ".wav", compared ignoring case, are
                     // listed. Upload compares the extension after ToLower.
-                    if (fileInfo.Extension != StrMusicExtension)
+                    if (!string.Equals(fileInfo.Extension, StrMusicExtension, StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
                     }
