@@ -127,6 +127,10 @@ namespace RENRAREN
         {
             // Passes the server's own success flag through. This is the only place a heartbeat can
             // carry false; every other callback reports true.
+            if (null == HeartBeatEvent)
+            {
+                return;
+            }
             HeartBeatEvent(this, new BoolEventArgs(bSuccess));
         }
 
