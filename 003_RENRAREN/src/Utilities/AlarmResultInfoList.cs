@@ -76,9 +76,8 @@ namespace RENRAREN.Utilities
                     return index;
                 }
             }
-            // With no match this is Count - 1, so an empty collection returns -1 while a non-empty
-            // one returns the last index, which looks like a hit.
-            return index;
+            // With no match -1 is returned, whatever the size of the collection.
+            return -1;
         }
         public void InsertInfo(int index, AlarmResultInfo info)
         {
