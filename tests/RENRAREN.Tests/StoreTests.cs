@@ -50,6 +50,8 @@ namespace RENRAREN.Tests
             Assert.Equal(new object[] { CsExtDndStatus.ExtDndSet, CsExtLimit.ExtLimitNational, "22:00", "07:00", 0, 1 },
                 new object[] { dnd, limit, start, end, allowOut, allowMember });
             Assert.False(store.IsGroupExisted("Sales"));
+            store.UpdateGroup("Market", "Admin", CsExtDndStatus.ExtDndCancel, CsExtLimit.ExtLimitPbx, "", "", 0, 0);
+            Assert.Equal(new[] { "801", "805" }, store.GetExtsInGroup("Market"));
 
             store.RemoveExtFromGroup("805", "Market");
             Assert.Equal(new[] { "801" }, store.GetExtsInGroup("Market"));

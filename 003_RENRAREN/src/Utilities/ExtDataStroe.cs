@@ -529,8 +529,9 @@ namespace RENRAREN.Utilities
                 return;
             }
 
-            // Only an existing group can be renamed or updated.
-            if (!_mGroupExtDictionary.ContainsKey(strOldGroup))
+            // Only an existing group can be renamed or updated, and not onto another existing name.
+            if (!_mGroupExtDictionary.ContainsKey(strOldGroup)
+            || (strNewGroup != strOldGroup && _mGroupExtDictionary.ContainsKey(strNewGroup)))
             {
                 return;
             }
@@ -554,9 +555,8 @@ namespace RENRAREN.Utilities
             // DND status and times keep their stored values. Only the limit and the two allow
             // values come from the arguments, while eDnd, strStart and strEnd are not read.
             extsInGroup.SetGroupProp(oldDnd, eLimit, oldStart, oldEnd, iAllowOut, iAllowMemberCall);
-            // The rename is done by removing and re-adding under the new key. If strNewGroup is a
-            // different name that already exists, Add throws after the old key is gone, and the
-            // group is lost. Members' ExtInfo.GroupName still holds the old name.
+            // The rename is done by removing and re-adding under the new key. Members'
+            // ExtInfo.GroupName still holds the old name.
             _mGroupExtDictionary.Remove(strOldGroup);
             _mGroupExtDictionary.Add(strNewGroup, extsInGroup);
         }
@@ -791,10 +791,12 @@ namespace RENRAREN.Utilities
                 var keys = _mExtDictionary.Keys;
                 foreach (var key in keys)
                 {
-                    // The first non-numeric key throws and ends the loop. The caller then gets the
-                    // numbers converted so far, unsorted.
-                    var intKey = Convert.ToInt32(key);
-                    result.Add(intKey);
+                    // Keys that are not integers are skipped.
+                    int intKey;
+                    if (int.TryParse(key, out intKey))
+                    {
+                        result.Add(intKey);
+                    }
                 }
                 // Numeric order: 801 sorts before 1002, unlike GetAllExts.
                 result.Sort();
