@@ -32,5 +32,13 @@ namespace RENRAREN.Tests
         {
             Assert.Equal("E10ADC3949BA59ABBE56E057F20F883E", Utils.GetMd5Value("123456"));
         }
+
+        [Fact]
+        public void ImportedPhoneNumbersMustMatchOneWholeFormat()
+        {
+            Assert.True(Utils.CheckTelePhone("0571-88888888"));
+            Assert.True(Utils.CheckTelePhone("13912345678"));
+            Assert.False(Utils.CheckTelePhone("tel0571-1234x"));
+        }
     }
 }

@@ -30,7 +30,7 @@ namespace RENRAREN.Utilities
         #region 常量
 
         //严格规定电话号码格式0XXX-XXX,0XXX-XXXX,0XXX-XXXXX，或纯数字
-        private const string RegexTelephone = @"\d{4}-\d{3}|\d{4}-\d{4}|\d{4}-\d{5}|\d{4}-\d{6}|\d{3}-\d{8}|\d{4}-\d{7}|\d{4}-\d{9}|^[0-9]*$";
+        private const string RegexTelephone = @"^(?:\d{4}-\d{3}|\d{4}-\d{4}|\d{4}-\d{5}|\d{4}-\d{6}|\d{3}-\d{8}|\d{4}-\d{7}|\d{4}-\d{8}|\d{4}-\d{9}|[0-9]*)\z";
 
         //换行字符
         private const string StrReturn = "\n";
@@ -684,8 +684,8 @@ namespace RENRAREN.Utilities
         /// <returns>true:格式正确，false:格式有误</returns>
         public static bool CheckTelePhone(string strValue)
         {
-            // The alternatives are not anchored, so a string passes if it contains a matching part
-            // anywhere. The last alternative, ^[0-9]*$, also matches an empty string.
+            // The alternatives are anchored, so the whole string must match one of them. The last
+            // alternative, [0-9]*, also matches an empty string.
             Regex telephone = new Regex(RegexTelephone);
             bool result = telephone.IsMatch(strValue);
             return result;
