@@ -337,7 +337,7 @@ namespace RENRAREN.Base
 
                 string[] dateParts = text.Split('-');
                 // Each part is stored only when in range; an out-of-range part keeps the old field
-                // value. The day is checked only for being positive, not against the month length.
+                // value. A positive day is then clamped to the month's length.
                 if (Convert.ToInt32(dateParts[0]) <= MaxYear && Convert.ToInt32(dateParts[0]) >= MinYear)
                 {
                     _year = Convert.ToInt32(dateParts[0]);
@@ -349,6 +349,11 @@ namespace RENRAREN.Base
                 if (Convert.ToInt32(dateParts[2]) > 0)
                 {
                     _day = Convert.ToInt32(dateParts[2]);
+                }
+                GetMonthDays(_month, _year);
+                if (_day > _monthDays)
+                {
+                    _day = _monthDays;
                 }
             }
 
