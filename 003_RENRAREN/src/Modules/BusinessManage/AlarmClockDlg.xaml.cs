@@ -1141,6 +1141,8 @@ namespace RENRAREN.Modules.BusinessManage
             catch (Exception ex)
             {
                 Logger.Error(ex);
+                InitWinMgr.GetInstance().CloseInitWin();
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Utils.ShowWarnMessageBox("导出失败！")));
             }
         }
 
@@ -1573,6 +1575,8 @@ namespace RENRAREN.Modules.BusinessManage
             catch (Exception ex)
             {
                 Logger.Error(ex);
+                InitWinMgr.GetInstance().CloseInitWin();
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Utils.ShowWarnMessageBox("导出失败！")));
             }
         }
 

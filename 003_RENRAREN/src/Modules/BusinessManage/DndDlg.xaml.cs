@@ -546,6 +546,8 @@ namespace RENRAREN.Modules.BusinessManage
             catch (Exception ex)
             {
                 Logger.Error(ex);
+                InitWinMgr.GetInstance().CloseInitWin();
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Utils.ShowWarnMessageBox("导出失败！")));
             }
         }
 
