@@ -240,10 +240,10 @@ namespace RENRAREN.Modules.LogQuery
             // Only the query path marshals to the Dispatcher, while the export path writes the
             // file directly.
             QueryListEventArgs ge = (QueryListEventArgs)e;
-            int infoState = 0, iTotal = 0, iPageNo = 10;
+            int iTotal = 0, iPageNo = 0, iPageCnt = 10;
             String strRecord = string.Empty;
             bool infoValid = false;
-            ge.GetInfo(ref infoState, ref iTotal, ref iPageNo, ref strRecord, ref infoValid);
+            ge.GetInfo(ref iTotal, ref iPageNo, ref iPageCnt, ref strRecord, ref infoValid);
             // Invalid replies are dropped without any message. In that case the search button
             // stays disabled until a later reply comes.
             if (!infoValid)
@@ -261,7 +261,7 @@ namespace RENRAREN.Modules.LogQuery
             }
 
             //若为查询话单
-            object[] paramArray = new object[] { infoState, iTotal, iPageNo, strRecord };
+            object[] paramArray = new object[] { iTotal, iPageNo, iPageCnt, strRecord };
             QueryCallRecordDelegate queryListViewDelegate = QueryCallRecords;
             // The grid and pager belong to the UI thread, so the update is queued on the
             // Dispatcher.

@@ -65,11 +65,11 @@ namespace RENRAREN.Modules.SystemSetting
         private void HandleChangePasswordEvent(object sender, EventArgs e)
         {
             var args = (ChangePasswordArgs)e;
-            string strNone = string.Empty, strUser = string.Empty, strOldPsw = string.Empty;
-            string strNewPsw = string.Empty;
+            string strUser = string.Empty, strOldPsw = string.Empty, strNewPsw = string.Empty;
+            string strErrMsg = string.Empty;
             bool bSucceed = false;
-            args.GetInfo(ref strNone, ref strUser, ref strOldPsw, ref strNewPsw, ref bSucceed);
-            object[] objStringArray = { strNone, strUser, strOldPsw, strNewPsw,bSucceed};
+            args.GetInfo(ref strUser, ref strOldPsw, ref strNewPsw, ref strErrMsg, ref bSucceed);
+            object[] objStringArray = { strUser, strOldPsw, strNewPsw, strErrMsg, bSucceed};
             var pswDelegate = new ChangePwdDelegate(PasswordChange);
             Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, pswDelegate, null, objStringArray);
         }
