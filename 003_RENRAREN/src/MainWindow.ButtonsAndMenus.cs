@@ -646,7 +646,7 @@ namespace RENRAREN
         {
             if (_mBDisconnect)
             {
-                ExecuteConenctSocket();
+                ExecuteConnectSocket();
             }
             else
             {

@@ -677,7 +677,7 @@ namespace RENRAREN
         {
             try
             {
-                WindowRetstore();
+                WindowRestore();
                 CreatePalletDelegate createPallet = CreateNotifyIcon;
                 // Posted at Normal priority so the tray icon is created after the current startup
                 // work. The null fills the first, unused parameter.
@@ -890,7 +890,7 @@ namespace RENRAREN
         /// <summary>
         /// Resizing uses the bottom, right and corner strips, each with the matching resize cursor.
         /// </summary>
-        private void WindowRetstore()
+        private void WindowRestore()
         {
             WPanelBottom.MouseLeftButtonDown += WrpBottomMouseLeftButtonDown;
             WPanelRight.MouseLeftButtonDown += WrpBottomMouseLeftButtonDown;

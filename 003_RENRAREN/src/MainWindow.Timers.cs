@@ -235,7 +235,7 @@ namespace RENRAREN
                     dlg.ShowDialog();
                     if (dlg.GetResult())
                     {
-                        ExecuteConenctSocket();
+                        ExecuteConnectSocket();
                     }
                     return;
                 }
@@ -594,16 +594,16 @@ namespace RENRAREN
             _heartTimer.Stop();
 
             UpdateFailLog(StrDisconnect);
-            // The old socket is closed before ExecuteConenctSocket opens a new one.
+            // The old socket is closed before ExecuteConnectSocket opens a new one.
             WrapBridgeService.BsDisConnectSocket();
             MenuReconnect.Header = StrMenuReconnect;
-            ExecuteConenctSocket();
+            ExecuteConnectSocket();
         }
 
         /// <summary>
         /// 重新连接Socket。
         /// </summary>
-        private void ExecuteConenctSocket()
+        private void ExecuteConnectSocket()
         {
             // The query counters are reset so the re-initialisation after reconnect counts from
             // zero.

@@ -9,7 +9,7 @@ namespace RENRAREN.Tests
         [Fact]
         public void ExtensionsAreStoredUpdatedAndCleared()
         {
-            var store = new ExtDataStroe();
+            var store = new ExtDataStore();
             store.InsertExtInfo(new ExtInfo("802") { Name = "dropped" });
             store.InsertExtInfo(new ExtInfo("801"));
 
@@ -31,7 +31,7 @@ namespace RENRAREN.Tests
         [Fact]
         public void GroupsAreCreatedJoinedRenamedAndRemoved()
         {
-            var store = new ExtDataStroe();
+            var store = new ExtDataStore();
             store.InsertExtInfo(new ExtInfo("801"));
             store.InsertGroup("Sales", CsExtDndStatus.ExtDndSet, CsExtLimit.ExtLimitCity, "22:00", "07:00", 1, 0);
             store.InsertGroup("Sales", CsExtDndStatus.ExtDndCancel, CsExtLimit.ExtLimitPbx, "", "", 0, 0);

@@ -121,7 +121,7 @@ namespace RENRAREN.Base
                 }
                 else if(e.Key == Key.Up)
                 {
-                    TimeIncrerase();
+                    TimeIncrease();
                 }
                 else if(e.Key == Key.Down)
                 {
@@ -247,7 +247,7 @@ namespace RENRAREN.Base
             base.OnLostFocus(e);
         }
 
-        private void TimeIncrerase()
+        private void TimeIncrease()
         {
             if (_cursorPosition == 0)
             {

@@ -13,7 +13,7 @@ namespace RENRAREN.Utilities
     public class ExtMgr
     {
         //分机状态信息存储
-        private readonly ExtDataStroe _mStore;
+        private readonly ExtDataStore _mStore;
         //分机头像状态栏
         private readonly ExtStatusIcon[] _mExtIcons;
         //是否在值班状态
@@ -36,7 +36,7 @@ namespace RENRAREN.Utilities
         public ExtMgr(string strPhones, ImageSource[] imageSourceArr)
         {
             int iCount = _GetPhoneCount(strPhones);
-            _mStore = new ExtDataStroe();
+            _mStore = new ExtDataStore();
             _mExtIcons = new ExtStatusIcon[iCount];
             for (int i = 0; i < iCount; ++i)
                 _mExtIcons[i] = new ExtStatusIcon(imageSourceArr);

@@ -87,7 +87,7 @@ namespace RENRAREN.Utilities
         public static void ShowMessageCountDownBox(string strContent, int seconds)
         {
             // Modal; the call returns only when the countdown dialog closes.
-            MessageDountDownDlg messageBox = new MessageDountDownDlg(strContent, seconds);
+            MessageCountDownDlg messageBox = new MessageCountDownDlg(strContent, seconds);
             messageBox.ShowDialog();
         }
 
@@ -511,7 +511,7 @@ namespace RENRAREN.Utilities
         /// </summary>
         /// <param name="tempName">模板名</param>
         /// <param name="filePath">路径</param>
-        public static void DownLoadExcelTempalte(string tempName, string filePath)
+        public static void DownLoadExcelTemplate(string tempName, string filePath)
         {
             try
             {

@@ -1185,7 +1185,7 @@ namespace RENRAREN.Modules.BusinessManage.AddressBook
         {
             try
             {
-                var importDlg = new ImprotAddress(this);
+                var importDlg = new ImportAddress(this);
                 importDlg.ShowDialog();
             }
             catch (Exception ex)

@@ -15,7 +15,7 @@ namespace RENRAREN.Modules.BusinessManage.AddressBook
     /// <summary>
     /// 通讯录批量导入窗口
     /// </summary>
-    public partial class ImprotAddress
+    public partial class ImportAddress
     {
         #region 成员变量、常量、构造方法
         private const string StrImportFail = "导入失败！";
@@ -111,7 +111,7 @@ namespace RENRAREN.Modules.BusinessManage.AddressBook
         //导入文件的Excel文件格式是否有效
         private bool _isFileValid = true;
 
-        public ImprotAddress(NewsLetterListDlg obj)
+        public ImportAddress(NewsLetterListDlg obj)
         {
             InitializeComponent();
             this._biCloseHover = new System.Windows.Media.Imaging.BitmapImage(new Uri("..\\..\\..\\Resource\\close_hover.png", UriKind.Relative));
@@ -144,7 +144,7 @@ namespace RENRAREN.Modules.BusinessManage.AddressBook
             try
             {
                 DataSet result = Utils.ImportExcel(this._filePath);
-                this._bgWorker.ReportProgress(ImprotAddress.FirstStepProcessValue);
+                this._bgWorker.ReportProgress(ImportAddress.FirstStepProcessValue);
                 InsertDataToDb(result);
                 this._bgWorker.ReportProgress(100);
             }
@@ -303,7 +303,7 @@ namespace RENRAREN.Modules.BusinessManage.AddressBook
                         continue;
                     }
                     j++;
-                    if (resultValue < ImprotAddress.FirstStepProcessValue + ImprotAddress.SecondStepProcessValue)
+                    if (resultValue < ImportAddress.FirstStepProcessValue + ImportAddress.SecondStepProcessValue)
                     {
                         if (rowNum <= SecondStepProcessValue)
                         {
@@ -515,16 +515,16 @@ namespace RENRAREN.Modules.BusinessManage.AddressBook
         {
             Forms.SaveFileDialog fileDlg = new Forms.SaveFileDialog()
             {
-                DefaultExt = ImprotAddress.StrDefaultFileExtension2003,
+                DefaultExt = ImportAddress.StrDefaultFileExtension2003,
                 Filter = "Excel文件(*.xls)|*.xls",
-                FileName = ImprotAddress.StrTemplateFile
+                FileName = ImportAddress.StrTemplateFile
 
             };
             //如果操作不成功直接返回
             if (fileDlg.ShowDialog() != Forms.DialogResult.OK) return;
             if (fileDlg.FileName.Trim().Length == 0) return;
 
-            Utils.DownLoadExcelTempalte(ImprotAddress.StrTemplateName, fileDlg.FileName);
+            Utils.DownLoadExcelTemplate(ImportAddress.StrTemplateName, fileDlg.FileName);
         }
 
         //选择导入到个人通讯录

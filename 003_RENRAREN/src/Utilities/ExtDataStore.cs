@@ -8,7 +8,7 @@ namespace RENRAREN.Utilities
     /// Group membership lists and each extension's GroupName are kept separately, and only
     /// InsertExtToGroup writes both.
     /// </summary>
-    public class ExtDataStroe
+    public class ExtDataStore
     {
         private readonly Dictionary<string, ExtInfo> _mExtDictionary;
         private readonly Dictionary<string, ExtsInGroup> _mGroupExtDictionary;
@@ -17,7 +17,7 @@ namespace RENRAREN.Utilities
         /// Both dictionaries are created here and never reassigned, so the null checks on the group
         /// dictionary further down always pass.
         /// </summary>
-        public ExtDataStroe()
+        public ExtDataStore()
         {
             _mExtDictionary = new Dictionary<string, ExtInfo>();
             _mGroupExtDictionary = new Dictionary<string, ExtsInGroup>(); 

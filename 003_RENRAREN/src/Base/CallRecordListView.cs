@@ -9,11 +9,11 @@ namespace RENRAREN.Base
     /// Alternates row shading between AliceBlue and LightSteelBlue each time the CallId changes, so
     /// rows belonging to one call share a colour.
     /// </summary>
-    public class CallReocrdListView : ListView
+    public class CallRecordListView : ListView
     {
         private string _callId;
         private Brush _brush;
-        public CallReocrdListView()
+        public CallRecordListView()
         {
             LinearGradientBrush b = new LinearGradientBrush { StartPoint = new Point(0, 0), EndPoint = new Point(0, 1) };
             b.GradientStops.Add(new GradientStop(Color.FromRgb(236, 249, 249), 0));

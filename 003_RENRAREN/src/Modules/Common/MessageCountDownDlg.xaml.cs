@@ -9,9 +9,9 @@ using RENRAREN.UserControls;
 namespace RENRAREN.Modules.Common
 {
     /// <summary>
-    /// MessageDountDownDlg.xaml 的交互逻辑
+    /// MessageCountDownDlg.xaml 的交互逻辑
     /// </summary>
-    public partial class MessageDountDownDlg  
+    public partial class MessageCountDownDlg  
     {
         private const string StrCountDown = "请在{0}秒后操作！";
 
@@ -29,7 +29,7 @@ namespace RENRAREN.Modules.Common
         private BitmapImage _biCloseNormal;
 
         #region Window Construction and BitmapImages Resources
-        public MessageDountDownDlg(string strContent, int seconds)
+        public MessageCountDownDlg(string strContent, int seconds)
         {
             InitializeComponent();
 
