@@ -343,7 +343,7 @@ namespace RENRAREN.Modules.LogQuery
                                             );
                     // The total adds up the raw totalfee values from the database, not the
                     // displayed strings with the "元" suffix.
-                    allmoney += Convert.ToDouble(dr["totalfee"].ToString().ToString());
+                    allmoney += Convert.ToDouble(dr["totalfee"].ToString());
                     i++;
                 }
                 dr.Close();
@@ -1206,7 +1206,7 @@ namespace RENRAREN.Modules.LogQuery
                     // suffix.
                     str[5] = dr["usetime"].ToString() + "秒";
                     str[8] = dr["addr"].ToString();
-                    allmoney += Convert.ToDouble(dr["totalfee"].ToString().ToString());
+                    allmoney += Convert.ToDouble(dr["totalfee"].ToString());
                     records.Add(str);
                     i++;
                 }
