@@ -225,7 +225,7 @@ namespace RENRAREN
                 // The first two ticks retry the connect. On the third tick, about 30 s at a 10 s
                 // interval, retrying stops and the user is asked. The counter is cleared before
                 // the dialog, so a new round starts at zero.
-                if (_mSendSocketTimes == 3)
+                if (_mSendSocketTimes == ReconnectPbxMaxTimes)
                 {
                     InitWinMgr.GetInstance().CloseInitWin();
                     _reConnectTimer.Stop();
@@ -853,7 +853,7 @@ namespace RENRAREN
             lock (_mHeartLock)
             {
                 // This is true only when exactly three timeouts have been counted.
-                bMax = (_mTimeouts == 3);
+                bMax = (_mTimeouts == HeartBeatMaxTimes);
             }
             return bMax;
         }
