@@ -241,7 +241,8 @@ namespace RENRAREN.Base
                 if (_cursorPosition == 0) //年份
                 {
                     // A year is committed only once all four digits are typed; a full year outside
-                    // MinYear..MaxYear puts the previous year back.
+                    // MinYear..MaxYear puts the previous year back. A committed year clamps the
+                    // day, so 29 February becomes 28 February in a non-leap year.
                     if (datePart.Trim().Length == 4)
                     {
                         if (Convert.ToInt32(datePart.Trim()) > MaxYear || Convert.ToInt32(datePart.Trim()) < MinYear)
@@ -251,6 +252,12 @@ namespace RENRAREN.Base
                         else
                         {
                             _year = Convert.ToInt32(datePart.Trim());
+                            GetMonthDays(_month, _year);
+                            if (_day > _monthDays)
+                            {
+                                _day = _monthDays;
+                                dateParts[2] = _day.ToString("D2", System.Globalization.CultureInfo.InvariantCulture);
+                            }
                         }
                     }
 
@@ -261,15 +268,22 @@ namespace RENRAREN.Base
                 else if (_cursorPosition == 1) //月份
                 {
                     // If the shifted value is out of range, only the new digit is kept; for
-                    // example, "1" then "5" gives "15", which becomes " 5". A value of 0 is
-                    // accepted here.
-                    if (Convert.ToInt32(datePart.Trim()) > 12 || Convert.ToInt32(datePart.Trim()) < 0)
+                    // example, "1" then "5" gives "15", which becomes " 5". A lone 0 is shown
+                    // but not stored, so "0" then "5" gives month 5. The day is clamped to the
+                    // new month's length.
+                    if (Convert.ToInt32(datePart.Trim()) > 12 || Convert.ToInt32(datePart.Trim()) < 1)
                     {
                         datePart = " " + e.Text;
                     }
                     else
                     {
                         _month = Convert.ToInt32(datePart.Trim());
+                        GetMonthDays(_month, _year);
+                        if (_day > _monthDays)
+                        {
+                            _day = _monthDays;
+                            dateParts[2] = _day.ToString("D2", System.Globalization.CultureInfo.InvariantCulture);
+                        }
                     }
 
                     _isExcutedTextChanged = false;
@@ -279,10 +293,10 @@ namespace RENRAREN.Base
                 else if (_cursorPosition == 2) //日
                 {
                     // The limit is the day count for the year and month now stored, so it changes
-                    // as those parts are edited.
+                    // as those parts are edited. A lone 0 is shown but not stored.
                     GetMonthDays(_month, _year);
 
-                    if (Convert.ToInt32(datePart.Trim()) > _monthDays || Convert.ToInt32(datePart.Trim()) < 0)
+                    if (Convert.ToInt32(datePart.Trim()) > _monthDays || Convert.ToInt32(datePart.Trim()) < 1)
                     {
                         datePart = " " + e.Text;
                     }
