@@ -219,13 +219,13 @@ namespace RENRAREN.Utilities
         }
 
         /// <summary>
-        /// Does nothing when the extension's current group is "Default"; otherwise it moves the
+        /// Does nothing when the extension is already in groupName; otherwise it moves the
         /// extension out of its old group and into the new one, updating the icon too.
         /// </summary>
         public void UpdateGroup(string strExt, string groupName)
         {
             string oldGroup = _mStore.GetExtGroup(strExt);
-            if (oldGroup != "Default")
+            if (oldGroup != groupName)
             {
                 _mStore.RemoveExtFromGroup(strExt, oldGroup);
                 InsertExtToGroup(strExt, groupName);
