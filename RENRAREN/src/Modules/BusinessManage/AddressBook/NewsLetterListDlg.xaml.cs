@@ -822,25 +822,22 @@ namespace RENRAREN.Modules.BusinessManage.AddressBook
                 index++;
             }
 
-            foreach (string spell in fullSpells)
+            for (int position = 0; position < fullSpells.Count; position++)
             {
+                string spell = fullSpells[position];
                 if (spell.ToUpper().StartsWith(searchKeyword.ToUpper()))
                 {
-                    // IndexOf returns the first equal spelling. Two contacts whose names convert
-                    // to the same pinyin both resolve to the first one's name and phones, so that
-                    // entry is added twice and the second contact is not shown by this pass.
-                    int position = fullSpells.IndexOf(spell);
+                    // The position is the contact's own, so two contacts whose names convert to
+                    // the same pinyin are both listed.
                     string name = names[position];
                     NewAutoItem(name, firstPhones[position], secondPhones[position], isFromCompany);
                     addedNames.Add(name);
                 }
             }
 
-            foreach (string spell in shortSpells)
+            for (int position = 0; position < shortSpells.Count; position++)
             {
-                // The same first-match rule applies to initials. Example: two names with the same
-                // initials, both starting with the keyword, map to position of the first one.
-                int position = shortSpells.IndexOf(spell);
+                string spell = shortSpells[position];
                 string name = names[position];
                 if (!addedNames.Contains(name) && spell.ToUpper().StartsWith(searchKeyword.ToUpper()))
                 {
