@@ -40,5 +40,27 @@ namespace RENRAREN.Tests
             Assert.True(Utils.CheckTelePhone("13912345678"));
             Assert.False(Utils.CheckTelePhone("tel0571-1234x"));
         }
+
+        [Fact]
+        public void AddressBookFileGivesEveryContactWithItsGroup()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "<MyNewsLetter><GroupNode Title=\"同事\">"
+                + "<Contact Title=\"李娜\"><Phone>13912345678</Phone><ICE>0571-88888888</ICE><Unit>前台</Unit></Contact>"
+                + "<Contact Title=\"王强\"><Phone>801</Phone></Contact></GroupNode></MyNewsLetter>");
+            try
+            {
+                var contacts = XmlHelper.ReadAllContens(file);
+
+                Assert.Equal(2, contacts.Count);
+                Assert.Equal(new[] { "同事", "李娜", "13912345678", "0571-88888888", "前台" },
+                    new[] { contacts[0].GroupName, contacts[0].ContactName, contacts[0].Phone1Value, contacts[0].Phone2Value, contacts[0].RemarkValue });
+                Assert.Equal(new[] { "同事", "王强", "801" }, new[] { contacts[1].GroupName, contacts[1].ContactName, contacts[1].Phone1Value });
+            }
+            finally
+            {
+                File.Delete(file);
+            }
+        }
     }
 }

@@ -27,8 +27,7 @@ namespace RENRAREN.Utilities
             _XmlDocument.XmlResolver = null;
             //加载节点
             _XmlDocument.Load(path);
-            // The list is returned as created. Nothing in the loops below ever adds an entity to
-            // it, so callers always get an empty list.
+            // Each contact read below is added with its group name.
             var allContentList = new List<ContactorEntity>();
             //获取根节点
             System.Xml.XmlNode _XmlNode = _XmlDocument.SelectSingleNode("MyNewsLetter");
@@ -81,6 +80,7 @@ namespace RENRAREN.Utilities
                     // write into _ContactText.
                     var _4node = _XmlNodeList__.Item(3) as System.Xml.XmlElement;
                     if (_4node != null) _ContactText = _4node.InnerText;
+                    allContentList.Add(new ContactorEntity(ContactName, 0, 0, GroupName, 0, _ContactText, ICEString, string.Empty, string.Empty, Bus_UnitText));
                 }
             }
             return allContentList;
