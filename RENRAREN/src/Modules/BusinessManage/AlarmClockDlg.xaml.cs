@@ -854,6 +854,14 @@ namespace RENRAREN.Modules.BusinessManage
             info.GetInfo(ref iTotal, ref iPageNo, ref iPageCnt, ref strRecord, ref bSuccess);
             if (!bSuccess)
             {
+                // A failed export answer ends the export: the wait window closes and the failure
+                // is shown, so the next page answer fills the list again.
+                if (_isSetExport)
+                {
+                    _isSetExport = false;
+                    InitWinMgr.GetInstance().CloseInitWin();
+                    Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Utils.ShowWarnMessageBox("导出失败！")));
+                }
                 return;
             }
             // An export reply is written to the CSV straight on the event thread, and the flag is
@@ -1462,6 +1470,14 @@ namespace RENRAREN.Modules.BusinessManage
             info.GetInfo(ref iTotal, ref iPageNo, ref iPageCnt, ref strRecord, ref bSuccess);
             if (!bSuccess)
             {
+                // A failed export answer ends the export: the wait window closes and the failure
+                // is shown, so the next page answer fills the list again.
+                if (_isResultExport)
+                {
+                    _isResultExport = false;
+                    InitWinMgr.GetInstance().CloseInitWin();
+                    Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Utils.ShowWarnMessageBox("导出失败！")));
+                }
                 return;
             }
             if (_isResultExport)

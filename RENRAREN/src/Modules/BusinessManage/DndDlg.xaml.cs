@@ -434,6 +434,14 @@ namespace RENRAREN.Modules.BusinessManage
                                ref bSuccess);
             if (!bSuccess)
             {
+                // A failed export answer ends the export: the wait window closes and the failure
+                // is shown, so the next page answer fills the list again.
+                if (_isExport)
+                {
+                    _isExport = false;
+                    InitWinMgr.GetInstance().CloseInitWin();
+                    Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Utils.ShowWarnMessageBox("导出失败！")));
+                }
                 return;
             }
 

@@ -244,10 +244,18 @@ namespace RENRAREN.Modules.LogQuery
             String strRecord = string.Empty;
             bool infoValid = false;
             ge.GetInfo(ref iTotal, ref iPageNo, ref iPageCnt, ref strRecord, ref infoValid);
-            // Invalid replies are dropped without any message. In that case the search button
-            // stays disabled until a later reply comes.
+            // Invalid replies are dropped, and the search button is made usable again.
             if (!infoValid)
             {
+                Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => BtnCallRecordSearch.IsEnabled = true));
+                // A failed export answer ends the export: the wait window closes and the failure
+                // is shown, so the next page answer fills the list again.
+                if (_isExport)
+                {
+                    _isExport = false;
+                    InitWinMgr.GetInstance().CloseInitWin();
+                    Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Utils.ShowWarnMessageBox("导出失败！")));
+                }
                 return;
             }
             //若为导出话单，则

@@ -541,6 +541,14 @@ namespace RENRAREN.Modules.LogQuery
             //只有当查询成功了才执行添加项
             if (!bSuccess)
             {
+                // A failed export answer ends the export: the wait window closes and the failure
+                // is shown, so the next page answer fills the list again.
+                if (_isExport)
+                {
+                    _isExport = false;
+                    InitWinMgr.GetInstance().CloseInitWin();
+                    Dispatcher.BeginInvoke(DispatcherPriority.Normal, new Action(() => Utils.ShowWarnMessageBox(StrExportFail)));
+                }
                 return;
             }
             // The export flag must be cleared before parsing, so that the next normal query result
