@@ -536,6 +536,11 @@ namespace RENRAREN.Modules.BusinessManage
                 string[] row;
                 foreach (string[] strs in list)
                 {
+                    // Rows with fewer than five fields are skipped, as in the list.
+                    if (strs.Length < 5)
+                    {
+                        continue;
+                    }
                     row = new[]
                            {
                 String.Format(CultureInfo.InvariantCulture, "{0}", i + 1),     //序号
